@@ -1,0 +1,31 @@
+using System.Resources;
+using System.Runtime.CompilerServices;
+using System.Runtime.Versioning;
+using directmidi;
+
+namespace DirectMidi;
+
+public partial class CInputPort : MidiInputPort, CMidiPort
+{
+	/// <summary>
+	/// Uses 32 as the second argument when the caller gives none.
+	/// </summary>
+	public int ActivatePort(INFOPORT InfoPort)
+	{
+		int result = ActivatePort(InfoPort, 32u);
+		return result;
+	}
+
+	/// <summary>
+	/// Same default of 32 as ActivatePort.
+	/// </summary>
+	public int ActivatePortFromInterface(IDirectMusicPort pPort)
+	{
+		int result = ActivatePortFromInterface(pPort, 32u);
+		return result;
+	}
+
+	public CInputPort()
+	{
+	}
+}
