@@ -1,5 +1,6 @@
 #define DEBUG
 using System;
+using std;
 using System.Threading;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -2333,7 +2334,7 @@ internal partial class Module1
 
 	internal unsafe static void AssignStringRange(std.UShortVector* h, ushort* _First, ushort* _Last)
 	{
-		DestroyUShortRange(_First, _Last, (std.UShortAllocator*)((nint)h + 4));
+		DestroyUShortRange(_First, _Last, (std.UShortAllocator*)((nint)h + 4), default);
 	}
 
 	/// <summary>

@@ -52,7 +52,7 @@ public class DirectMusicOwner : DirectMusicBase, IDisposable
 			directmidi.CDirectMusic* music = @base;
 			if (music != null)
 			{
-				NativeMethods.DeleteDirectMusic(music, 1u);
+				Module1.DeleteDirectMusic(music, 1u);
 			}
 			@base = null;
 		}

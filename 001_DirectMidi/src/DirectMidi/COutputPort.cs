@@ -59,7 +59,7 @@ public class OutputPortOwner : OutputPortBase, IDisposable
 			directmidi.COutputPort* port = @base;
 			if (port != null)
 			{
-				NativeMethods.DeleteOutputPort(port, 1u);
+				Module1.DeleteOutputPort(port, 1u);
 			}
 			@base = null;
 		}

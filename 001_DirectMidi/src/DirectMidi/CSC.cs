@@ -44,7 +44,7 @@ public class MasterClockOwner : MasterClockBase, IDisposable
 			directmidi.CMasterClock* clock = @base;
 			if (clock != null)
 			{
-				NativeMethods.DeleteMasterClock(clock, 1u);
+				Module1.DeleteMasterClock(clock, 1u);
 			}
 			@base = null;
 		}

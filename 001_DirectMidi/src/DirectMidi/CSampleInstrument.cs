@@ -58,7 +58,7 @@ public class SampleInstrumentOwner : SampleInstrumentBase, IDisposable
 			directmidi.CSampleInstrument* instrument = @base;
 			if (instrument != null)
 			{
-				NativeMethods.DeleteSampleInstrument(instrument, 1u);
+				Module1.DeleteSampleInstrument(instrument, 1u);
 			}
 			@base = null;
 		}

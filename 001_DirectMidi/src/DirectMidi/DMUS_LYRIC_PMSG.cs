@@ -43,7 +43,7 @@ public class DMUS_LYRIC_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			string result = NativeMethods.StringFromWide((char*)((nint)@base + 56));
+			string result = Module1.WideToString((char*)((nint)@base + 56));
 			return result;
 		}
 	}

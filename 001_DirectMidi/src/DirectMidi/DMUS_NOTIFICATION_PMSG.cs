@@ -44,7 +44,7 @@ public class DMUS_NOTIFICATION_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			Guid result = NativeMethods.GuidFromNative((_GUID*)((nint)@base + 56));
+			Guid result = Module1.ToSystemGuid((_GUID*)((nint)@base + 56));
 			return result;
 		}
 	}

@@ -92,7 +92,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				string result = Module1.chk((char*)((sbyte*)@base + 0));
+				string result = Module1.WideToString((char*)((sbyte*)@base + 0));
 				return result;
 			}
 			set
@@ -248,7 +248,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				Guid result = Module1.chm((_GUID*)((sbyte*)@base + 4));
+				Guid result = Module1.ToSystemGuid((_GUID*)((sbyte*)@base + 4));
 				return result;
 			}
 		}
@@ -258,7 +258,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				string result = Module1.chk((char*)((sbyte*)@base + 20));
+				string result = Module1.WideToString((char*)((sbyte*)@base + 20));
 				return result;
 			}
 			set
@@ -290,7 +290,7 @@ namespace DirectMidi
 	/// Managed copy of a native exception. Every value is read inside the constructor, so the
 	/// exception stays usable after the native object is gone.
 	/// </summary>
-	public class CDMusicException : Exception
+	public partial class CDMusicException : Exception
 	{
 		private string errorToStringRet;
 
@@ -322,7 +322,7 @@ namespace DirectMidi
 			: base(string.Format("Error string: {0}\nError description: {1}", SafeErrorToString(ex), SafeGetErrorDescription(ex)))
 		{
 			m_hrCode = *(int*)((sbyte*)ex + 1536);
-			m_strMethod = Module1.chk((char*)((sbyte*)ex + 1540));
+			m_strMethod = Module1.WideToString((char*)((sbyte*)ex + 1540));
 			m_nLine = *(int*)((sbyte*)ex + 1796);
 			// Both strings are cached here, so ErrorToString and GetErrorDescription never touch
 			// native memory again.
@@ -358,7 +358,7 @@ namespace DirectMidi
 		}
 	}
 
-	public abstract class CPerformance : PerformanceHandleBase
+	public abstract partial class CPerformance : PerformanceHandleBase
 	{
 		public CPerformance()
 		{
@@ -380,7 +380,7 @@ namespace DirectMidi
 		}
 	}
 
-	public class CAPathPerformance : CPerformance, IDisposable
+	public partial class CAPathPerformance : CPerformance, IDisposable
 	{
 		protected unsafe directmidi.CAPathPerformance* @base;
 
@@ -415,7 +415,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.cho(instance, 1u);
+					result = Module1.DeleteAudioPathPerformance(instance, 1u);
 				}
 				else
 				{
@@ -586,7 +586,7 @@ namespace DirectMidi
 	/// Owns one native port performance. Disposal clears both its own pointer and the inherited
 	/// performancePtr.
 	/// </summary>
-	public class CPortPerformance : CPerformance, IDisposable
+	public partial class CPortPerformance : CPerformance, IDisposable
 	{
 		protected unsafe directmidi.CPortPerformance* @base;
 
@@ -617,7 +617,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.chp(instance, 1u);
+					result = Module1.DeletePortPerformance(instance, 1u);
 				}
 				else
 				{
@@ -720,7 +720,7 @@ namespace DirectMidi
 	/// Owns its native audio path. Disposal clears audioPathPtr as well, so inherited checks fail
 	/// afterwards.
 	/// </summary>
-	public class CAudioPath : IAudioPath, IDisposable
+	public partial class CAudioPath : IAudioPath, IDisposable
 	{
 		protected unsafe directmidi.CAudioPath* @base;
 
@@ -751,7 +751,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.chq(instance, 1u);
+					result = Module1.DeleteAudioPath(instance, 1u);
 				}
 				else
 				{
@@ -824,7 +824,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.cid(instance, 1u);
+					result = Module1.Delete3DBuffer(instance, 1u);
 				}
 				else
 				{
@@ -964,7 +964,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.cie(instance, 1u);
+					result = Module1.Delete3DListener(instance, 1u);
 				}
 				else
 				{
@@ -1078,7 +1078,7 @@ namespace DirectMidi
 		}
 	}
 
-	public class CSegment : ISegment, IDisposable
+	public partial class CSegment : ISegment, IDisposable
 	{
 		protected unsafe directmidi.CSegment* @base;
 
@@ -1109,7 +1109,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.chr(instance, 1u);
+					result = Module1.DeleteSegment(instance, 1u);
 				}
 				else
 				{
@@ -1148,7 +1148,7 @@ namespace DirectMidi
 	/// A segment that carries its own 3D buffer and listener settings. It owns its native object,
 	/// and disposal clears both pointers.
 	/// </summary>
-	public class C3DSegment : ISegment, IDisposable
+	public partial class C3DSegment : ISegment, IDisposable
 	{
 		protected unsafe directmidi.C3DSegment* @base;
 
@@ -1182,7 +1182,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.chs(instance, 1u);
+					result = Module1.Delete3DSegment(instance, 1u);
 				}
 				else
 				{
@@ -1422,7 +1422,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.cif(instance, 1u);
+					result = Module1.DeleteInstrument(instance, 1u);
 				}
 				else
 				{
@@ -1501,7 +1501,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				string result = Module1.chk((char*)((sbyte*)@base + 28));
+				string result = Module1.WideToString((char*)((sbyte*)@base + 28));
 				return result;
 			}
 			set
@@ -1561,7 +1561,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.cig(instance, 1u);
+					result = Module1.DeleteCollection(instance, 1u);
 				}
 				else
 				{
@@ -1641,7 +1641,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.cih(instance, 1u);
+					result = Module1.DeleteDlsLoader(instance, 1u);
 				}
 				else
 				{
@@ -1738,7 +1738,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.cij(instance, 1u);
+					result = Module1.DeleteReceiverWrapper(instance, 1u);
 				}
 				else
 				{

@@ -261,7 +261,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                Guid guid = Module1.chm((_GUID*)((byte*)this.@base + 24));
+                Guid guid = Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 24));
                 return guid;
             }
         }
@@ -1147,25 +1147,25 @@ namespace DirectMidi
     {
         public static int GainCents(double nVoltage, double nRefVoltage)
         {
-            int num = Module1.dwn(nVoltage, nRefVoltage);
+            int num = Module1.ConvertVoltageToCentibels(nVoltage, nRefVoltage);
             return num;
         }
 
         public static int PercentUnits(double nPercent)
         {
-            int num = Module1.dwo(nPercent);
+            int num = Module1.ConvertPercentToFixed(nPercent);
             return num;
         }
 
         public static int PitchCents(double nFrequency)
         {
-            int num = Module1.dwm(nFrequency);
+            int num = Module1.ConvertFrequencyToCents(nFrequency);
             return num;
         }
 
         public static int TimeCents(double nTime)
         {
-            int num = Module1.dwl(nTime);
+            int num = Module1.ConvertTimeToCents(nTime);
             return num;
         }
     }
@@ -1267,7 +1267,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                string text = Module1.chk((char*)this.@base);
+                string text = Module1.WideToString((char*)this.@base);
                 return text;
             }
             set
@@ -1440,7 +1440,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                Guid guid = Module1.chm((_GUID*)((byte*)this.@base + 300));
+                Guid guid = Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 300));
                 return guid;
             }
         }
