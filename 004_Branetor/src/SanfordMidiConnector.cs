@@ -55,6 +55,9 @@ namespace Branetor
         protected void inDevice_ChannelMessageReceived(object sender, ChannelMessageEventArgs e)
         {
             MidiMessage DecodedMessage = new MidiMessage();
+            DecodedMessage.Event = e.Message.Command == ChannelCommand.NoteOn ? MidiEvents.NoteOn
+                : e.Message.Command == ChannelCommand.NoteOff ? MidiEvents.NoteOff
+                : e.Message.Command == ChannelCommand.ProgramChange ? MidiEvents.ProgramChange : MidiEvents.Unknown;
             // Data1 and Data2 become Note and Velocity whatever the command is, so for non-note
             // messages they hold that command's own data bytes.
             DecodedMessage.Channel = (byte)e.Message.MidiChannel;
@@ -89,7 +92,7 @@ namespace Branetor
         {
             get
             {
-                return DataDirection.BiDirection;
+                return DataDirection.Both;
             }
         }
 

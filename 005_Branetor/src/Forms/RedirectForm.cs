@@ -449,11 +449,13 @@ namespace Branetor.Forms
             }
             else
             {
-                // Any earlier filter is closed before a new one is created from the currently
-                // selected ports.
+                // Any earlier filter is closed, and lets go of its ports, before a new one is
+                // created from the currently selected ports.
                 if (this.Filter != null)
                 {
                     this.Filter.Close();
+                    this.Filter.Port1 = null;
+                    this.Filter.Port2 = null;
                 }
                 this.Filter = new MidiFilter(this.Input, this.Output)
                 {
