@@ -32,8 +32,7 @@ namespace Branetor.Midi
         /// </summary>
         List<DeviceInfo> deviceList = new List<DeviceInfo>();
         /// <summary>
-        /// Rebuilt on every successful Open from the instruments enumerated in the loaded
-        /// collection.
+        /// Rebuilt from the instruments enumerated in the collection each time one is loaded.
         /// </summary>
         List<MidiProgram> programList = new List<MidiProgram>();
 
@@ -72,9 +71,8 @@ namespace Branetor.Midi
         }
 
         /// <summary>
-        /// A null filename loads the default collection, as Open does. The new collection's
-        /// instruments reach the panel through LoadInstruments, which reads programList;
-        /// programList itself is only rebuilt in Open.
+        /// A null filename loads the default collection, as Open does. The program list is rebuilt
+        /// from the new collection, and its instruments reach the panel through LoadInstruments.
         /// </summary>
         public void LoadDLS(string filename)
         {
@@ -84,6 +82,7 @@ namespace Branetor.Midi
                 {
                     CLoader.UnloadCollection(CCollection);
                     CLoader.LoadDLS(filename, ref CCollection);
+                    LoadProgramList();
 
                     panel.LoadInstruments();
                 }
@@ -141,6 +140,23 @@ namespace Branetor.Midi
 
                 // Download samples and activate instrument
                 COutPort.DownloadInstrument(CInstrument);
+            }
+        }
+
+        /// <summary>
+        /// Enumerates the instruments in the collection and builds the program list.
+        /// </summary>
+        private void LoadProgramList()
+        {
+            uint dwInst = 0;
+            INSTRUMENTINFO dmii = new INSTRUMENTINFO();
+
+            programList = new List<MidiProgram>();
+            // EnumInstrument returns 0 for each index that exists, so enumeration stops at the
+            // first index past the end of the collection.
+            while (CCollection.EnumInstrument(dwInst++, ref dmii) == 0)
+            {
+                programList.Add(new MidiProgram() { Number = (int)dmii.dwPatchInCollection, Name = dmii.szInstName, Instrument = dmii });
             }
         }
 
@@ -229,17 +245,7 @@ namespace Branetor.Midi
                 // otherwise, Windows uses the default General MIDI collection.
                 CLoader.LoadDLS(null, ref CCollection);
 
-                // Enumerate the instruments in the collection and build the program list.
-                uint dwInst = 0;
-                INSTRUMENTINFO dmii = new INSTRUMENTINFO();
-
-                programList = new List<MidiProgram>();
-                // EnumInstrument returns 0 for each index that exists, so enumeration stops at the
-                // first index past the end of the collection.
-                while (CCollection.EnumInstrument(dwInst++, ref dmii) == 0)
-                {
-                    programList.Add(new MidiProgram() { Number = (int)dmii.dwPatchInCollection, Name = dmii.szInstName, Instrument = dmii });
-                }
+                LoadProgramList();
 
                 // Access the second instrument.
                 CCollection.GetInstrument(ref CInstrument, 1);
