@@ -152,6 +152,31 @@ namespace Branetor.Tests
         }
 
         [Fact]
+        public void DirectMidiConnectorListsLoadsAndPlaysInstruments()
+        {
+            var connector = new DirectMidiConnector();
+            var panel = (DirectMidiForm)connector.GetConfigPanel();
+            var instruments = Field<ListBox>(panel, "lstInstruments");
+            connector.Open();
+            Assert.True(connector.IsOpened);
+            Assert.Equal("DirectMusic stand-in software synthesizer", Field<ComboBox>(panel, "cmbDevices").Items[0].ToString());
+            Assert.Equal(9, instruments.Items.Count);
+
+            instruments.SelectedIndex = 5;
+            Assert.Contains("90 3C 64 channel 0 on Violin", CaptureConsole(() => connector.Send(NoteOn(0, 60, 100))));
+
+            connector.LoadDLS(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "test.dls"));
+            Assert.Equal(new[] { "Music Box", "Sawtooth Lead" }, new[] { instruments.Items[0].ToString(), instruments.Items[1].ToString() });
+            instruments.SelectedIndex = 1;
+            Assert.Contains("on Sawtooth Lead", CaptureConsole(() => connector.Send(NoteOn(0, 60, 100))));
+
+            Field<Button>(panel, "btnDefault").PerformClick();
+            Assert.Equal(9, instruments.Items.Count);
+            connector.Close();
+            Assert.False(connector.IsOpened);
+        }
+
+        [Fact]
         public void SerialConnectorCarriesThreeByteMessages()
         {
             string folder = Path.Combine(Path.GetTempPath(), "branetor-serial-" + Guid.NewGuid().ToString("N"));

@@ -257,13 +257,16 @@ namespace Branetor.Forms
             {
                 if (this.cmbProfile.Items.Count > 0)
                 {
+                    // The stored default name is read first, since selecting an item stores that
+                    // item's name as the default.
+                    string defaultProfileName = AppConfig.DefaultProfileName;
+
                     // Index 0 is the fallback. The stored default name overrides it when an item
                     // matches that name exactly.
                     this.cmbProfile.SelectedIndex = 0;
 
                     // Selekcija default profila
 
-                    string defaultProfileName = AppConfig.DefaultProfileName;
                     if (!string.IsNullOrEmpty(defaultProfileName))
                     {
                         int count = this.cmbProfile.Items.Count;
