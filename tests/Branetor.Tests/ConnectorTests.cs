@@ -37,7 +37,12 @@ namespace Branetor.Tests
 
         internal static T Field<T>(object owner, string name)
         {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            Type type = owner.GetType();
+            while (type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null)
+            {
+                type = type.BaseType;
+            }
+            return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         private static MidiMessage NoteOn(byte channel, byte note, byte velocity)
@@ -113,7 +118,9 @@ namespace Branetor.Tests
                 connector.Open();
                 connector.Send(NoteOn(3, 60, 100));
                 connector.Send(new MidiMessage() { Event = MidiEvents.Aftertouch, Note = 60 });
+                Field<ListBox>(connector.GetConfigPanel(), "lstInstruments").SelectedIndex = 4;
             });
+            Assert.Contains("Toub MIDI out 1: C3 05 7F", output);
             Assert.Contains("Toub MIDI out 1: C0 01 7F", output);
             Assert.Contains("Toub MIDI out 1: 93 3C 64", output);
             Assert.DoesNotContain(" A", output);
