@@ -88,6 +88,9 @@ namespace Branetor.Tests
             Assert.Equal(0, loader.LoadSegment("song.mid", out CSegment song));
             Assert.Equal(0, new C3DBuffer().SetMinDistance(1f));
             Assert.Equal(0, new C3DListener().SetDopplerFactor(2f));
+            new CMasterClock().Dispose();
+            new CSampleInstrument().Dispose();
+            Assert.Equal(0, new CInputPort().ReleasePort());
             segment.Dispose();
             performance.Dispose();
         }
