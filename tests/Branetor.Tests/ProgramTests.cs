@@ -141,6 +141,11 @@ namespace Branetor.Tests
             Assert.Equal("UDP", redirect.Input.ToString());
             Assert.Equal(2, redirect.OctaveShift);
             Assert.Equal("4567", Field<TextBox>(redirect.Input.GetConfigPanel(), "txtLocalPort").Text);
+            Choose("cmbOctaveShift", "-1");
+            Click("btnSave");
+            Choose("cmbProfile", "default");
+            Choose("cmbProfile", "stage");
+            Assert.Equal(-1, redirect.OctaveShift);
 
             using (var next = new MainForm())
             {
