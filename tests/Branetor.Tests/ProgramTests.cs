@@ -82,9 +82,10 @@ namespace Branetor.Tests
             using (var sender = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             using (var synth = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             {
-                int port1 = FreePort(), port2 = FreePort();
+                int port1 = FreePort(), port2 = FreePort(), width = main.Width;
                 Choose("cmbInput", "UDP");
                 Choose("cmbOutput", "UDP");
+                Assert.Equal(width, main.Width);
                 SetUdp(redirect.Input, port1, ((IPEndPoint)sender.Client.LocalEndPoint).Port);
                 SetUdp(redirect.Output, port2, ((IPEndPoint)synth.Client.LocalEndPoint).Port);
                 Choose("cmbOctaveShift", "+1");

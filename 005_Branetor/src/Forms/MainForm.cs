@@ -40,8 +40,10 @@ namespace Branetor.Forms
 
         private void FitRedirectForm()
         {
-            lstLog.Bounds = new Rectangle(redirectForm.Width + 6, 6, lstLog.Width, redirectForm.Height - 12);
-            ClientSize = new Size(redirectForm.Width + 6 + lstLog.Width + 6, redirectForm.Height);
+            // The log is anchored to the right edge: resizing the window widens it, so keep its width.
+            int logWidth = lstLog.Width;
+            ClientSize = new Size(redirectForm.Width + 6 + logWidth + 6, redirectForm.Height);
+            lstLog.Bounds = new Rectangle(redirectForm.Width + 6, 6, logWidth, redirectForm.Height - 12);
         }
 
         private void InitializeComponent()
