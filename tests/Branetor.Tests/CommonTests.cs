@@ -69,9 +69,14 @@ namespace Branetor.Tests
             manager.PluginFound += (s, e) => { if (e.Result.CreateInstance().ToString() == "Test connector") found.Set(); };
             manager.LoadPluginsAsync();
             manager.AutoLoad = true;
-            File.WriteAllText(Path.Combine(folder, "broken.dll"), "not an assembly");
+            // Each file is written beside the folder and moved in whole: within this process Mono
+            // would refuse the writer if the watcher opened the new file first.
+            string dropped = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tmp");
+            File.WriteAllText(dropped, "not an assembly");
+            File.Move(dropped, Path.Combine(folder, "broken.dll"));
 
-            File.Copy(typeof(CommonTests).Assembly.Location, Path.Combine(folder, "plugin.dll"));
+            File.Copy(typeof(CommonTests).Assembly.Location, dropped);
+            File.Move(dropped, Path.Combine(folder, "plugin.dll"));
 
             Assert.True(found.Wait(TimeSpan.FromSeconds(20)));
             manager.AutoLoad = false;

@@ -162,9 +162,12 @@ namespace Branetor.Tests
         public void PluginDroppedIntoThePluginFolderJoinsBothPortLists()
         {
             string plugin = Path.Combine(AppConfig.PluginBasePath, "TestPlugin.dll");
+            string copy = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestPlugin.tmp");
             try
             {
-                File.Copy(typeof(ProgramTests).Assembly.Location, plugin, true);
+                // Copied beside the folder and moved in whole, as in CommonTests.
+                File.Copy(typeof(ProgramTests).Assembly.Location, copy, true);
+                File.Move(copy, plugin);
                 Pump(() => Field<ComboBox>(redirect, "cmbInput").Items.Cast<object>().Any(o => o.ToString() == "Test connector")
                     && Field<ComboBox>(redirect, "cmbOutput").Items.Cast<object>().Any(o => o.ToString() == "Test connector"));
             }
