@@ -2988,7 +2988,7 @@ internal partial class Module1
 	internal unsafe static uint GetPatch(directmidi.CSampleInstrument* h)
 	{
 		var s = 
-			(uint)(*(int*)((nint)h + 112));
+			(uint)(*(int*)((nint)h + 116));
 		return s;
 	}
 
@@ -4490,7 +4490,7 @@ internal partial class Module1
 							ptr = (delegate*<void>*)((nint)intPtr4.ToPointer() + 
 								(nint)ptr - (nint)ptr2);
 							ptr2 = (delegate*<void>*)intPtr4.ToPointer();
-							*(int*)__pexit_list_size = *(int*)__pexit_list_size + 4;
+							*(int*)__pexit_list_size = *(int*)__pexit_list_size + 2;
 						}
 					}
 					*ptr = func;
