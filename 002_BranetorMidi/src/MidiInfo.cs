@@ -213,13 +213,13 @@ namespace Branetor.Midi
         }
 
         /// <summary>
-        /// Only two bytes are produced, which matches the status byte form for channel pressure
-        /// rather than the three-byte one for key pressure.
+        /// Key pressure takes three bytes: the note, then the fixed pressure 0x40, as for the
+        /// note messages.
         /// </summary>
         public static byte[] Aftertouch(byte channel, byte data)
         {
             byte first = (byte)(0xA0 | channel);
-            byte[] bytes = { first, data };
+            byte[] bytes = { first, data, 0x40 };
             return bytes;
         }
     }

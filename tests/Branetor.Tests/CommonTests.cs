@@ -38,6 +38,16 @@ namespace Branetor.Tests
         }
 
         [Fact]
+        public void MidiInfoAftertouchDecodesAsAftertouch()
+        {
+            var message = new MidiMessage();
+            message.Decode(MidiInfo.Aftertouch(3, 60));
+            Assert.Equal(MidiEvents.Aftertouch, message.Event);
+            Assert.Equal(3, message.Channel);
+            Assert.Equal(60, message.Note);
+        }
+
+        [Fact]
         public void ConfigGetLeavesTheValueWhenMissing()
         {
             string value = "kept";

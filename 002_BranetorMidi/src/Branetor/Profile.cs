@@ -145,7 +145,7 @@ namespace Branetor
             {
                 string path = System.IO.Path.Combine(Config.RegistryRootPath, "Profiles");
 
-                RegistryKey rk = Registry.CurrentUser.OpenSubKey(path);
+                using RegistryKey rk = Registry.CurrentUser.OpenSubKey(path);
                 
                 if (rk != null)
                 {                    
@@ -177,7 +177,7 @@ namespace Branetor
             {
                 string path = System.IO.Path.Combine(Config.RegistryRootPath, "Profiles");
 
-                RegistryKey rk = Registry.CurrentUser.OpenSubKey(path, true);
+                using RegistryKey rk = Registry.CurrentUser.OpenSubKey(path, true);
 
                 if (rk != null)
                 {
