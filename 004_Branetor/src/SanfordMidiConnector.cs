@@ -105,11 +105,17 @@ namespace Branetor
             // never subscribes it twice.
             Close();
             outDevice = new OutputDevice(MidiPort);
-            inDevice = new InputDevice(MidiPort);
-            inDevice.ChannelMessageReceived += new EventHandler<ChannelMessageEventArgs>(inDevice_ChannelMessageReceived);
-            // If either constructor throws, Open leaves before this line and IsOpened stays false
-            // from Close.
-            IsOpened = (outDevice != null && inDevice != null);
+            // A port with no input device at its number, such as a software synth, opens for
+            // output only.
+            inDevice = MidiPort < InputDevice.DeviceCount ? new InputDevice(MidiPort) : null;
+            if (inDevice != null)
+            {
+                inDevice.ChannelMessageReceived += new EventHandler<ChannelMessageEventArgs>(inDevice_ChannelMessageReceived);
+                inDevice.StartRecording();
+            }
+            // If a constructor throws, Open leaves before this line and IsOpened stays false from
+            // Close.
+            IsOpened = (outDevice != null);
             // Must follow IsOpened, because ProgramChange sends nothing while closed.
             ProgramChange(Instrument);
         }
@@ -183,7 +189,8 @@ namespace Branetor
 
         public void ProgramChange(int instrument)
         {
-            // While closed nothing is sent; Open later sends Instrument, not this value.
+            // While closed nothing is sent; Open later sends it as Instrument.
+            Instrument = (byte)instrument;
             if (IsOpened)
             {
                 // Not wrapped in a try, so send errors reach the caller, such as the instrument

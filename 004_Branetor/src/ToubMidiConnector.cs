@@ -115,6 +115,8 @@ namespace Branetor
 
         public void ProgramChange(int instrument)
         {
+            // While closed nothing is sent; Open later sends it as Instrument.
+            Instrument = (byte)instrument;
             if (IsOpened)
             {
                 outDevice.Send((byte)(0xC0 | LastInputChannel), (byte)instrument, 127);

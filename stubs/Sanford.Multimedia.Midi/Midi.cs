@@ -1,7 +1,7 @@
 // Stand-in for the Sanford MIDI library, which no package registry serves: only the members that
 // SanfordMidiConnector calls. ChannelMessage does the real work; the devices stand in for hardware:
-// an output device prints each message it is sent on one line, and an input device raises
-// ChannelMessageReceived for the messages handed to Receive.
+// an output device prints each message it is sent on one line, and the one input device, number 0,
+// raises ChannelMessageReceived, once recording, for the messages handed to Receive.
 using System;
 using System.Collections.Generic;
 
@@ -78,9 +78,14 @@ namespace Sanford.Multimedia.Midi
     {
         private static readonly List<InputDevice> opened = new List<InputDevice>();
         private readonly int deviceID;
+        private bool recording;
 
         public InputDevice(int deviceID)
         {
+            if (deviceID < 0 || deviceID >= DeviceCount)
+            {
+                throw new ArgumentOutOfRangeException("deviceID");
+            }
             this.deviceID = deviceID;
             lock (opened)
             {
@@ -88,7 +93,17 @@ namespace Sanford.Multimedia.Midi
             }
         }
 
+        public static int DeviceCount
+        {
+            get { return 1; }
+        }
+
         public event EventHandler<ChannelMessageEventArgs> ChannelMessageReceived;
+
+        public void StartRecording()
+        {
+            recording = true;
+        }
 
         public void Close()
         {
@@ -99,14 +114,15 @@ namespace Sanford.Multimedia.Midi
         }
 
         /// <summary>
-        /// Hands a message to every open input device with this number, as if it arrived there.
+        /// Hands a message to every open, recording input device with this number, as if it arrived
+        /// there.
         /// </summary>
         public static void Receive(int deviceID, ChannelMessage message)
         {
             InputDevice[] devices;
             lock (opened)
             {
-                devices = opened.FindAll(d => d.deviceID == deviceID).ToArray();
+                devices = opened.FindAll(d => d.deviceID == deviceID && d.recording).ToArray();
             }
             foreach (InputDevice device in devices)
             {

@@ -69,11 +69,13 @@ namespace Branetor.Tests
             Assert.Equal(128, Field<ListBox>(panel, "lstInstruments").Items.Count);
             string output = CaptureConsole(() =>
             {
+                Field<ListBox>(panel, "lstInstruments").SelectedIndex = 2;
                 connector.Open();
                 connector.Send(NoteOn(9, 60, 100));
                 Field<ListBox>(panel, "lstInstruments").SelectedIndex = 4;
                 connector.Send(NoteOn(16, 60, 100));
             });
+            Assert.Contains("Sanford MIDI out 0: C0 03 7F", output);
             Assert.Contains("Sanford MIDI out 0: 99 3C 64", output);
             Assert.Contains("Sanford MIDI out 0: C9 05 7F", output);
             Assert.DoesNotContain(" 90 3C", output);
@@ -84,6 +86,12 @@ namespace Branetor.Tests
             Assert.Equal(2, received.Channel);
             Assert.Equal(64, received.Note);
             connector.Close();
+
+            // The stand-in's second output device has no input device at its number.
+            var synth = new SanfordMidiConnector() { MidiPort = 1 };
+            Assert.Contains("Sanford MIDI out 1: C0 01 7F", CaptureConsole(synth.Open));
+            Assert.True(synth.IsOpened);
+            synth.Close();
         }
 
         [Fact]
