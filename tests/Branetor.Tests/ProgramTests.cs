@@ -98,6 +98,8 @@ namespace Branetor.Tests
                 Assert.Equal(new byte[] { 0x90, 72, 100 }, synth.Receive(ref from));
                 Pump(() => main.LogLines.Cast<string>().Any(line => line.StartsWith("->") && line.Contains("NoteOn")));
 
+                Field<ComboBox>(redirect, "cmbOctaveShift").SelectedIndex = -1;
+                Assert.Equal(0, redirect.OctaveShift);
                 Choose("cmbOctaveShift", "0");
                 sender.Send(new byte[] { 0x80, 60, 0 }, 3, new IPEndPoint(IPAddress.Loopback, port1));
                 Assert.Equal(new byte[] { 0x80, 60, 0 }, synth.Receive(ref from));
@@ -170,6 +172,10 @@ namespace Branetor.Tests
                 File.Move(copy, plugin);
                 Pump(() => Field<ComboBox>(redirect, "cmbInput").Items.Cast<object>().Any(o => o.ToString() == "Test connector")
                     && Field<ComboBox>(redirect, "cmbOutput").Items.Cast<object>().Any(o => o.ToString() == "Test connector"));
+                // Its connector has no config panel: choosing it leaves both boxes without one.
+                Choose("cmbInput", "Test connector");
+                Choose("cmbOutput", "Test connector");
+                Assert.Single(Field<GroupBox>(redirect, "gbInput").Controls);
             }
             finally
             {

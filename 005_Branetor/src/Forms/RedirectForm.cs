@@ -88,8 +88,8 @@ namespace Branetor.Forms
             {
                 int value;
                 // Items run "-3" to "+3", so index 0 maps to -3 and index 3 to 0. With no
-                // selection the index is -1 and the result is -4, outside that range.
-                value = this.cmbOctaveShift.SelectedIndex - 3;
+                // selection, such as after typed text, there is no shift.
+                value = this.cmbOctaveShift.SelectedIndex < 0 ? 0 : this.cmbOctaveShift.SelectedIndex - 3;
 
                 return value;
             }
@@ -395,13 +395,13 @@ namespace Branetor.Forms
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat("{0,-4}", direction);
 
-            // Each byte is written in hex without padding or separators. For example, 0x90 and
-            // 0x0C give "90c", so byte boundaries cannot be recovered from the text.
+            // Each byte is written as two hex digits without separators. For example, 0x90 and
+            // 0x0C give "900c".
             byte[] array = message.Encode();
             string s = "";
             foreach (byte item in array)
             {
-                s += Convert.ToString(item, 16);
+                s += item.ToString("x2");
             }
 
             if (message is MidiMessage)
@@ -502,6 +502,7 @@ namespace Branetor.Forms
                 this.SelectedProfileName = args.Result;
             };
             promptForm.ShowDialog();
+            promptForm.Dispose();
         }
 
         private void btnSaveProfile_Click(object sender, EventArgs e)
@@ -553,7 +554,7 @@ namespace Branetor.Forms
                 string profileName = this.SelectedProfileName;
                 Profile profile = new Profile();
                 profile.Load(profileName, "L");
-                configPanel.SetProfile(profile);
+                configPanel?.SetProfile(profile);
             }
         }
 
@@ -569,7 +570,7 @@ namespace Branetor.Forms
                 string profileName = this.SelectedProfileName;
                 Profile profile = new Profile();
                 profile.Load(profileName, "R");
-                configPanel.SetProfile(profile);
+                configPanel?.SetProfile(profile);
             }
         }
 
