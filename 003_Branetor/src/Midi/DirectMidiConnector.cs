@@ -223,12 +223,15 @@ namespace Branetor.Midi
                 // find the first enabled port
                 uint i = 0;
                 // Without a chosen port, walks indices from 1 until a port with the AVAILABLE flag
-                // is found; the loop has no upper bound if no port reports that flag.
+                // is found; past the last port (a return of 1) the connector cannot open.
                 if (PortInfo == null)
                 {
                     do
                     {
-                        COutPort.GetPortInfo(++i, ref PortInfo);
+                        if (COutPort.GetPortInfo(++i, ref PortInfo) == 1)
+                        {
+                            throw new Exception("No available output port.");
+                        }
                     } while ((PortInfo.dwFlags & DMUS_PC.AVAILABLE) == 0);
                 }
 
@@ -277,9 +280,10 @@ namespace Branetor.Midi
             catch (Exception ex)
             {
                 MessageBox.Show("DirectMidi: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                // Any failure after the port is initialized leaves the connector closed, with the
-                // error shown to the user.
+                // Any failure after the port is initialized leaves the connector closed and the port
+                // released, with the error shown to the user.
                 IsOpened = false;
+                COutPort.ReleasePort();
             }
 
             panel.RefreshControls();
