@@ -2,7 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// The native helpers that the wrapper calls and the decompiled part of Module1 does not hold.
+/// The native helpers that the wrapper calls beside those in Module1.cs: string and memory
+/// helpers, COM pointers, list iterators, CRT start-up and the native destructors.
 /// </summary>
 internal partial class Module1
 {
