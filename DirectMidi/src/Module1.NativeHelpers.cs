@@ -10,7 +10,7 @@ internal partial class Module1
 	/// <summary>
 	/// Copies a string into a wide buffer of cb bytes, cut to fit and always terminated.
 	/// </summary>
-	internal unsafe static void chl(char* buffer, uint cb, string value)
+	internal unsafe static void StringToWide(char* buffer, uint cb, string value)
 	{
 		int count = Math.Min((value ?? "").Length, (int)(cb / 2u) - 1);
 		for (int i = 0; i < count; i++)
@@ -93,7 +93,7 @@ internal partial class Module1
 	internal unsafe static void FormatDMusicExceptionMessage(directmidi.CDMusicException* h)
 	{
 		int hr = *(int*)((nint)h + 1536);
-		chl((char*)((nint)h + 1024), 512u, string.Format("{0}: {1} ({2})", WideToString((char*)((nint)h + 1540)), 
+		StringToWide((char*)((nint)h + 1024), 512u, string.Format("{0}: {1} ({2})", WideToString((char*)((nint)h + 1540)), 
 			WideToString(DXGetErrorString9W(hr)), WideToString(DXGetErrorDescription9W(hr))));
 	}
 
@@ -321,17 +321,17 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void ReleaseAcx(ATL.SegmentStateHolderBase* h)
+	internal unsafe static void ReleaseSegmentStateHolderBase(ATL.SegmentStateHolderBase* h)
 	{
 		ReleaseComPointer((ATL.ComPointerStorage*)h);
 	}
 
-	internal unsafe static void ReleaseUj(ATL.ComHolderUBase* h)
+	internal unsafe static void ReleaseComHolderUBase(ATL.ComHolderUBase* h)
 	{
 		ReleaseComPointer((ATL.ComPointerStorage*)h);
 	}
 
-	internal unsafe static void ReleaseVj(ATL.ComHolderVBase* h)
+	internal unsafe static void ReleaseComHolderVBase(ATL.ComHolderVBase* h)
 	{
 		ReleaseComPointer((ATL.ComPointerStorage*)h);
 	}
@@ -378,7 +378,7 @@ internal partial class Module1
 
 	internal unsafe static int DXUtil_ConvertGUIDToStringCch(_GUID* pGuidSrc, char* strDest, int cchDestChar)
 	{
-		chl(strDest, (uint)cchDestChar * 2u, ToSystemGuid(pGuidSrc).ToString("B").ToUpperInvariant());
+		StringToWide(strDest, (uint)cchDestChar * 2u, ToSystemGuid(pGuidSrc).ToString("B").ToUpperInvariant());
 		return 0;
 	}
 
@@ -394,7 +394,7 @@ internal partial class Module1
 		{
 			path = System.IO.Path.Combine(WideToString(media), name);
 		}
-		chl(strDestPath, (uint)cchDest * 2u, System.IO.File.Exists(path) ? path : name);
+		StringToWide(strDestPath, (uint)cchDest * 2u, System.IO.File.Exists(path) ? path : name);
 		return System.IO.File.Exists(path) ? 0 : -2147467259;
 	}
 
@@ -406,7 +406,7 @@ internal partial class Module1
 			*strDest = '\0';
 			return -2147467259;
 		}
-		chl(strDest, (uint)cchDest * 2u, path + "\\Media\\");
+		StringToWide(strDest, (uint)cchDest * 2u, path + "\\Media\\");
 		return 0;
 	}
 
@@ -416,7 +416,7 @@ internal partial class Module1
 		uint size = cchDest * 2u;
 		if (RegQueryValueExW(hKey, strRegName, null, &type, (byte*)strDest, &size) != 0 || type != 1u)
 		{
-			chl(strDest, cchDest * 2u, WideToString(strDefault));
+			StringToWide(strDest, cchDest * 2u, WideToString(strDefault));
 		}
 		return 0;
 	}

@@ -836,20 +836,20 @@ internal partial class Module1
 	}
 
 	[SpecialName]
-	internal unsafe static ATL.ComPointerA* AssignGm(ATL.ComPointerA* h, ATL.ComPointerA* lp)
+	internal unsafe static ATL.ComPointerA* AssignComPointerA(ATL.ComPointerA* h, ATL.ComPointerA* lp)
 	{
 		AssignComPointer((ATL.ComPointerBaseA*)h, *(IUnknown**)lp);
 		return h;
 	}
 
 	[SpecialName]
-	internal unsafe static ATL.ComPointerB* AssignGr(ATL.ComPointerB* h, ATL.ComPointerB* lp)
+	internal unsafe static ATL.ComPointerB* AssignComPointerB(ATL.ComPointerB* h, ATL.ComPointerB* lp)
 	{
-		AssignGsUnknown((ATL.ComPointerBaseB*)h, *(IUnknown**)lp);
+		AssignComPointerBaseB((ATL.ComPointerBaseB*)h, *(IUnknown**)lp);
 		return h;
 	}
 
-	internal unsafe static void DestroyGs(ATL.ComPointerBaseB* h)
+	internal unsafe static void ReleaseComPointerBaseB(ATL.ComPointerBaseB* h)
 	{
 		ReleaseComPointer((ATL.ComPointerStorage*)h);
 	}
@@ -1178,7 +1178,7 @@ internal partial class Module1
 		return h;
 	}
 
-	internal unsafe static ATL.ComPointerBaseB* AssignGsUnknown(ATL.ComPointerBaseB* h, IUnknown* lp)
+	internal unsafe static ATL.ComPointerBaseB* AssignComPointerBaseB(ATL.ComPointerBaseB* h, IUnknown* lp)
 	{
 		SetComPointer((ATL.ComPointerStorage*)h, lp);
 		return h;
@@ -1730,18 +1730,18 @@ internal partial class Module1
 		return s;
 	}
 
-	internal unsafe static void ReleaseUi(ATL.ComHolderU* h)
+	internal unsafe static void ReleaseComHolderU(ATL.ComHolderU* h)
 	{
-		ReleaseUj((ATL.ComHolderUBase*)h);
+		ReleaseComHolderUBase((ATL.ComHolderUBase*)h);
 	}
 
-	internal unsafe static ATL.ComHolderU* InitUi(ATL.ComHolderU* h)
+	internal unsafe static ATL.ComHolderU* InitComHolderU(ATL.ComHolderU* h)
 	{
-		ResetUj((ATL.ComHolderUBase*)h);
+		ResetComHolderUBase((ATL.ComHolderUBase*)h);
 		return h;
 	}
 
-	internal unsafe static ATL.ComHolderUBase* ResetUj(ATL.ComHolderUBase* h)
+	internal unsafe static ATL.ComHolderUBase* ResetComHolderUBase(ATL.ComHolderUBase* h)
 	{
 		*(int*)h = 0;
 		return h;
@@ -1761,18 +1761,18 @@ internal partial class Module1
 		return s;
 	}
 
-	internal unsafe static void ReleaseVi(ATL.ComHolderV* h)
+	internal unsafe static void ReleaseComHolderV(ATL.ComHolderV* h)
 	{
-		ReleaseVj((ATL.ComHolderVBase*)h);
+		ReleaseComHolderVBase((ATL.ComHolderVBase*)h);
 	}
 
-	internal unsafe static ATL.ComHolderV* InitVi(ATL.ComHolderV* h)
+	internal unsafe static ATL.ComHolderV* InitComHolderV(ATL.ComHolderV* h)
 	{
-		ResetVj((ATL.ComHolderVBase*)h);
+		ResetComHolderVBase((ATL.ComHolderVBase*)h);
 		return h;
 	}
 
-	internal unsafe static ATL.ComHolderVBase* ResetVj(ATL.ComHolderVBase* h)
+	internal unsafe static ATL.ComHolderVBase* ResetComHolderVBase(ATL.ComHolderVBase* h)
 	{
 		*(int*)h = 0;
 		return h;
@@ -2849,14 +2849,14 @@ internal partial class Module1
 		ReleasePerformanceObject(h);
 	}
 
-	internal unsafe static void ReleaseAcw(ATL.SegmentStateHolder* h)
+	internal unsafe static void ReleaseSegmentStateHolder(ATL.SegmentStateHolder* h)
 	{
-		ReleaseAcx((ATL.SegmentStateHolderBase*)h);
+		ReleaseSegmentStateHolderBase((ATL.SegmentStateHolderBase*)h);
 	}
 
-	internal unsafe static ATL.SegmentStateHolder* InitAcw(ATL.SegmentStateHolder* h)
+	internal unsafe static ATL.SegmentStateHolder* InitSegmentStateHolder(ATL.SegmentStateHolder* h)
 	{
-		ResetAcx((ATL.SegmentStateHolderBase*)h);
+		ResetSegmentStateHolderBase((ATL.SegmentStateHolderBase*)h);
 		return h;
 	}
 
@@ -2866,7 +2866,7 @@ internal partial class Module1
 		return s;
 	}
 
-	internal unsafe static ATL.SegmentStateHolderBase* ResetAcx(ATL.SegmentStateHolderBase* h)
+	internal unsafe static ATL.SegmentStateHolderBase* ResetSegmentStateHolderBase(ATL.SegmentStateHolderBase* h)
 	{
 		*(int*)h = 0;
 		return h;

@@ -96,7 +96,7 @@ internal partial class Module1
 		{
 			return S_FALSE;
 		}
-		chl((char*)info, 256u, SynthName);
+		StringToWide((char*)info, 256u, SynthName);
 		*(uint*)((nint)info + 256) = (uint)(DirectMidi.DMUS_PC.AVAILABLE | DirectMidi.DMUS_PC.SOFTSYNTH | DirectMidi.DMUS_PC.DLS);
 		*(uint*)((nint)info + 260) = *(uint*)h;
 		*(uint*)((nint)info + 276) = 32u;
@@ -268,7 +268,7 @@ internal partial class Module1
 			{
 				return S_FALSE;
 			}
-			chl((char*)info, 520u, instruments[(int)index].Name);
+			StringToWide((char*)info, 520u, instruments[(int)index].Name);
 			*(uint*)((nint)info + 520) = instruments[(int)index].Patch;
 		}
 		return S_OK;
@@ -293,7 +293,7 @@ internal partial class Module1
 				{
 					*(uint*)((nint)instrument + 20) = patch;
 					*(uint*)((nint)instrument + 24) = patch & 0x7Fu;
-					chl((char*)((nint)instrument + 28), 520u, item.Name);
+					StringToWide((char*)((nint)instrument + 28), 520u, item.Name);
 					return S_OK;
 				}
 			}

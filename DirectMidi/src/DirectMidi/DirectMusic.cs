@@ -100,7 +100,7 @@ namespace DirectMidi
 				checkbase();
 				// The capacity passed is in bytes: 2 × 260 = 520. That equals the gap between the
 				// name and the next field, so no write can reach dwPatchInCollection.
-				Module1.chl((char*)((sbyte*)@base + 0), (uint)sizeof(char) * 260, value);
+				Module1.StringToWide((char*)((sbyte*)@base + 0), (uint)sizeof(char) * 260, value);
 			}
 		}
 
@@ -266,7 +266,7 @@ namespace DirectMidi
 				checkbase();
 				// The capacity is 2 × 128 = 256 bytes, which is exactly the span from offset 20 up
 				// to dwFlags at 276.
-				Module1.chl((char*)((sbyte*)@base + 20), (uint)sizeof(char) * 128, value);
+				Module1.StringToWide((char*)((sbyte*)@base + 20), (uint)sizeof(char) * 128, value);
 			}
 		}
 
@@ -1508,7 +1508,7 @@ namespace DirectMidi
 			{
 				checkbase();
 				// The capacity is 2 × 260 = 520 bytes, which bounds the write at the name field.
-				Module1.chl((char*)((sbyte*)@base + 28), (uint)sizeof(char) * 260, value);
+				Module1.StringToWide((char*)((sbyte*)@base + 28), (uint)sizeof(char) * 260, value);
 			}
 		}
 	}

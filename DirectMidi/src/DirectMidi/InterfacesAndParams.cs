@@ -1275,7 +1275,7 @@ namespace DirectMidi
                 this.checkbase();
                 // The length limit of 256 passed here is the size of the description buffer, which
                 // keeps the write from running into dwFlags at offset 256.
-                Module1.chl((char*)this.@base, 256, value);
+                Module1.StringToWide((char*)this.@base, 256, value);
             }
         }
         public unsafe DMUS_PC dwFlags
