@@ -788,14 +788,12 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static sbyte* LogicErrorMessage(std.logic_error* h)
 	{
-		var s = GetStringData((std.NarrowString*)((nint)h + 12));
-		return s;
+		return GetStringData((std.NarrowString*)((nint)h + 12));
 	}
 
 	internal unsafe static sbyte* RuntimeErrorMessage(std.runtime_error* h)
 	{
-		var s = GetStringData((std.NarrowString*)((nint)h + 12));
-		return s;
+		return GetStringData((std.NarrowString*)((nint)h + 12));
 	}
 
 	/// <summary>
@@ -818,8 +816,7 @@ internal partial class Module1
 
 	internal unsafe static uint GetTraceCategoryValue(ATL.CTraceCategory* h)
 	{
-		var s = (uint)(*(int*)h);
-		return s;
+		return (uint)(*(int*)h);
 	}
 
 	internal unsafe static ATL.CAtlException* InitAtlException(ATL.CAtlException* h, int hr)
@@ -831,8 +828,7 @@ internal partial class Module1
 	internal unsafe static int DestroyComCriticalSection(ATL.CComCriticalSection* h)
 	{
 		DeleteCriticalSection((_RTL_CRITICAL_SECTION*)h);
-		var s = 0;
-		return s;
+		return 0;
 	}
 
 	[SpecialName]
@@ -866,8 +862,7 @@ internal partial class Module1
 		{
 			ThrowAtlException(-2147024882);
 		}
-		var s = h;
-		return s;
+		return h;
 	}
 
 	/// <summary>
@@ -907,8 +902,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	/// <summary>
@@ -926,8 +920,7 @@ internal partial class Module1
 
 	internal unsafe static int CopyVariant(ATL.CComVariant* h, tagVARIANT* pSrc)
 	{
-		var s = VariantCopy((tagVARIANT*)h, pSrc);
-		return s;
+		return VariantCopy((tagVARIANT*)h, pSrc);
 	}
 
 	/// <summary>
@@ -996,8 +989,7 @@ internal partial class Module1
 
 	internal unsafe static string WideToString(char* str)
 	{
-		string h = new string(str);
-		return h;
+		return new string(str);
 	}
 
 	/// <summary>
@@ -1027,8 +1019,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeletePortPerformance(directmidi.CPortPerformance* h, uint s)
@@ -1038,8 +1029,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteAudioPath(directmidi.CAudioPath* h, uint s)
@@ -1049,8 +1039,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteSegment(directmidi.CSegment* h, uint s)
@@ -1060,8 +1049,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* Delete3DSegment(directmidi.C3DSegment* h, uint s)
@@ -1071,8 +1059,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void ReleaseHandleWrapper(DirectMidi.ReceiverWrapperBase* h)
@@ -1204,8 +1191,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* Delete3DListener(directmidi.C3DListener* h, uint s)
@@ -1215,8 +1201,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteInstrument(directmidi.CInstrument* h, uint s)
@@ -1226,8 +1211,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteCollection(directmidi.CCollection* h, uint s)
@@ -1237,8 +1221,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteDlsLoader(directmidi.CDLSLoader* h, uint s)
@@ -1248,8 +1231,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteReceiverWrapper(DirectMidi.CReceiverWrapper* h, uint s)
@@ -1259,8 +1241,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteInputPort(directmidi.CInputPort* h, uint s)
@@ -1270,8 +1251,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteOutputPort(directmidi.COutputPort* h, uint s)
@@ -1281,8 +1261,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteDirectMusic(directmidi.CDirectMusic* h, uint s)
@@ -1292,8 +1271,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteSampleInstrument(directmidi.CSampleInstrument* h, uint s)
@@ -1303,8 +1281,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void* DeleteMasterClock(directmidi.CMasterClock* h, uint s)
@@ -1314,8 +1291,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void ReleaseReceiverWrapper(DirectMidi.CReceiverWrapper* h)
@@ -1481,14 +1457,12 @@ internal partial class Module1
 		{
 			s = 0;
 		}
-		var h = s;
-		return h;
+		return s;
 	}
 
 	internal unsafe static int GuidsEqual(_GUID* guidOne, _GUID* guidOther)
 	{
-		var h = IsEqualGUID(guidOne, guidOther);
-		return h;
+		return IsEqualGUID(guidOne, guidOther);
 	}
 
 	internal unsafe static IUnknown* AsUnknown(IUnknown* h)
@@ -1601,8 +1575,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static uint IncrementRefCount(DirectMidi.ToolWrapperBase* h)
 	{
-		var s = (uint)InterlockedIncrement((int*)((nint)h + 24));
-		return s;
+		return (uint)InterlockedIncrement((int*)((nint)h + 24));
 	}
 
 	internal unsafe static DirectMidi.CDirectMusicTool GetToolFromHandle(ToolHandle* h)
@@ -1720,14 +1693,12 @@ internal partial class Module1
 			*(int*)((nint)h + 60) = 0;
 		}
 		ReleaseAudioPathObject((directmidi.CAudioPath*)((nint)h + 60));
-		var s = 0;
-		return s;
+		return 0;
 	}
 
 	internal unsafe static directmidi.CAudioPath* GetSegmentAudioPath(directmidi.C3DSegment* h)
 	{
-		var s = (directmidi.CAudioPath*)((nint)h + 60);
-		return s;
+		return (directmidi.CAudioPath*)((nint)h + 60);
 	}
 
 	internal unsafe static void ReleaseComHolderU(ATL.ComHolderU* h)
@@ -1757,8 +1728,7 @@ internal partial class Module1
 	internal unsafe static int ReleaseAudioPathPerformance(directmidi.CAPathPerformance* h)
 	{
 		ReleasePerformanceObject((directmidi.CPerformance*)h);
-		var s = 0;
-		return s;
+		return 0;
 	}
 
 	internal unsafe static void ReleaseComHolderV(ATL.ComHolderV* h)
@@ -1807,8 +1777,7 @@ internal partial class Module1
 
 	internal unsafe static tWAVEFORMATEX* GetWaveFormat(CWaveFile* h)
 	{
-		var s = *(tWAVEFORMATEX**)h;
-		return s;
+		return *(tWAVEFORMATEX**)h;
 	}
 
 	internal unsafe static directmidi.CDLSLoader* InitDlsLoader(directmidi.CDLSLoader* h)
@@ -1824,8 +1793,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	/// <summary>
@@ -1850,8 +1818,7 @@ internal partial class Module1
 	internal unsafe static char* GetDMusicExceptionMessage(directmidi.CDMusicException* h)
 	{
 		FormatDMusicExceptionMessage(h);
-		var s = (char*)((nint)h + 1024);
-		return s;
+		return (char*)((nint)h + 1024);
 	}
 
 	internal unsafe static std._Iterator_base* IteratorInit(std._Iterator_base* h)
@@ -1863,8 +1830,7 @@ internal partial class Module1
 
 	internal unsafe static std._Container_base_secure* IteratorContainer(std._Iterator_base* h)
 	{
-		std._Container_base_secure* s = *(std._Container_base_secure**)h;
-		return s;
+		return *(std._Container_base_secure**)h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -1879,8 +1845,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -1895,14 +1860,12 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static void* PlacementNew(uint __unnamed000, void* _Where)
 	{
-		var h = _Where;
-		return h;
+		return _Where;
 	}
 
 	internal unsafe static void delete(void* h, void* s)
@@ -1953,8 +1916,7 @@ internal partial class Module1
 	internal unsafe static std.StringList.Iterator* AssignStringListIterator(std.StringList.Iterator* h, std.StringList.Iterator* s)
 	{
 		AssignStringListConstIterator((std.StringList.ConstIterator*)h, (std.StringList.ConstIterator*)s);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	/// <summary>
@@ -1965,22 +1927,19 @@ internal partial class Module1
 	{
 		AssignListIteratorBase((std.StringListIteratorBase*)h, (std.StringListIteratorBase*)s);
 		*(int*)((nint)h + 8) = *(int*)((nint)s + 8);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static std.StringListIteratorBase* AssignListIteratorBase(std.StringListIteratorBase* h, std.StringListIteratorBase* s)
 	{
 		AssignListIteratorCore((std.StringListIteratorCore*)h, (std.StringListIteratorCore*)s);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static std.StringListIteratorCore* AssignListIteratorCore(std.StringListIteratorCore* h, std.StringListIteratorCore* s)
 	{
 		IteratorAdopt((std._Iterator_base*)h, (std._Iterator_base*)s);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	/// <summary>
@@ -2021,8 +1980,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static std.StringList.Iterator* InitStringListIterator(std.StringList.Iterator* h)
@@ -2033,8 +1991,7 @@ internal partial class Module1
 
 	internal unsafe static std.UShortVector* GetStringListIteratorValue(std.StringList.Iterator* h)
 	{
-		var s = GetStringListConstIteratorValue((std.StringList.ConstIterator*)h);
-		return s;
+		return GetStringListConstIteratorValue((std.StringList.ConstIterator*)h);
 	}
 
 	/// <summary>
@@ -2054,8 +2011,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2070,8 +2026,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static void DestroyStringListBaseA(std.StringListBaseA* h)
@@ -2096,8 +2051,7 @@ internal partial class Module1
 
 	internal unsafe static std.StringListNodeBase._Node** StringListNextNode(std.StringListNodeBase._Node* _Pnode)
 	{
-		var h = (std.StringListNodeBase._Node**)_Pnode;
-		return h;
+		return (std.StringListNodeBase._Node**)_Pnode;
 	}
 
 	/// <summary>
@@ -2163,8 +2117,7 @@ internal partial class Module1
 	internal unsafe static std.StringList.Iterator* IncrementStringListIterator(std.StringList.Iterator* h)
 	{
 		IncrementStringListConstIterator((std.StringList.ConstIterator*)h);
-		var s = h;
-		return s;
+		return h;
 	}
 
 	/// <summary>
@@ -2255,14 +2208,12 @@ internal partial class Module1
 
 	internal unsafe static std.StringListNodeBase._Node** StringListPrevNode(std.StringListNodeBase._Node* _Pnode)
 	{
-		var h = (std.StringListNodeBase._Node**)((nint)_Pnode + 4);
-		return h;
+		return (std.StringListNodeBase._Node**)((nint)_Pnode + 4);
 	}
 
 	internal unsafe static std.UShortVector* StringListNodeValue(std.StringListNodeBase._Node* _Pnode)
 	{
-		var h = (std.UShortVector*)((nint)_Pnode + 8);
-		return h;
+		return (std.UShortVector*)((nint)_Pnode + 8);
 	}
 
 	internal unsafe static void DeallocateStringListNode(std.StringListNodeAllocator* h, std.StringListNodeBase._Node* _Ptr, uint __unnamed001)
@@ -2272,8 +2223,7 @@ internal partial class Module1
 
 	internal unsafe static std.StringListNodeBase._Node* AllocateStringListNode(std.StringListNodeAllocator* h, uint _Count)
 	{
-		var s = AllocateNodes(_Count, null);
-		return s;
+		return AllocateNodes(_Count, null);
 	}
 
 	internal unsafe static void DestroyStringListNode(std.StringListNodeAllocator* h, std.StringListNodeBase._Node* _Ptr)
@@ -2294,8 +2244,7 @@ internal partial class Module1
 
 	internal unsafe static std.StringListNodeBase._Node* GetStringListConstIteratorNode(std.StringList.ConstIterator* h)
 	{
-		std.StringListNodeBase._Node* s = *(std.StringListNodeBase._Node**)((nint)h + 8);
-		return s;
+		return *(std.StringListNodeBase._Node**)((nint)h + 8);
 	}
 
 	/// <summary>
@@ -2344,8 +2293,7 @@ internal partial class Module1
 		ushort* _Val)
 	{
 		FillUShorts(_Ptr, _Count, _Val, (std.UShortAllocator*)((nint)h + 4));
-		var s = (ushort*)((nint)_Ptr + (int)(_Count * 2u));
-		return s;
+		return (ushort*)((nint)_Ptr + (int)(_Count * 2u));
 	}
 
 	internal unsafe static std.UShortVectorContainerBase* InitUShortVectorContainerBase(std.UShortVectorContainerBase* h, std.UShortAllocator* s)
@@ -2361,8 +2309,7 @@ internal partial class Module1
 
 	internal unsafe static uint StringListMaxSize(std.StringList* h)
 	{
-		var s = MaxNodeCount((std.StringListAllocator*)((nint)h + 12));
-		return s;
+		return MaxNodeCount((std.StringListAllocator*)((nint)h + 12));
 	}
 
 	internal unsafe static void ConstructStringValue(std.StringListAllocator* h, std.UShortVector* _Ptr, std.UShortVector* _Val)
@@ -2372,14 +2319,12 @@ internal partial class Module1
 
 	internal unsafe static uint StringBufferCapacity(std.UShortVector* h)
 	{
-		var s = MaxBufferCount((std.UShortAllocator*)((nint)h + 4));
-		return s;
+		return MaxBufferCount((std.UShortAllocator*)((nint)h + 4));
 	}
 
 	internal unsafe static ushort* AllocateStringBuffer(std.UShortAllocator* h, uint _Count)
 	{
-		var s = AllocateUShorts(_Count, null);
-		return s;
+		return AllocateUShorts(_Count, null);
 	}
 
 	internal unsafe static std.UShortVectorConstIterator* InitUShortVectorConstIterator(std.UShortVectorConstIterator* h)
@@ -2416,8 +2361,7 @@ internal partial class Module1
 		{
 			x = 1u;
 		}
-		var t = x;
-		return t;
+		return x;
 	}
 
 	internal unsafe static uint MaxBufferCount(std.UShortAllocator* h)
@@ -2432,8 +2376,7 @@ internal partial class Module1
 		{
 			x = 1u;
 		}
-		var t = x;
-		return t;
+		return x;
 	}
 
 	internal unsafe static std.StringListNodePtrAllocator* InitStringListNodePtrAllocator(std.StringListNodePtrAllocator* h, std.StringListAllocator* s)
@@ -2487,8 +2430,7 @@ internal partial class Module1
 		{
 			delete(h);
 		}
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static void DestroyStringListConstIterator2(std.StringList.ConstIterator2* h)
@@ -2529,15 +2471,13 @@ internal partial class Module1
 
 	internal unsafe static std.UShortVector* GetStringListIterator2Value(std.StringList.Iterator2* h)
 	{
-		var s = GetStringListConstIterator2Value((std.StringList.ConstIterator2*)h);
-		return s;
+		return GetStringListConstIterator2Value((std.StringList.ConstIterator2*)h);
 	}
 
 	internal unsafe static std.StringList.Iterator2* IncrementStringListIterator2(std.StringList.Iterator2* h)
 	{
 		IncrementStringListConstIterator2((std.StringList.ConstIterator2*)h);
-		var s = h;
-		return s;
+		return h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2552,8 +2492,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2569,15 +2508,13 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static std.random_access_iterator_tag* RandomAccessIteratorCategory(
 		std.random_access_iterator_tag* h, std.UShortVectorIterator* s, std.UShortVectorIterator* t)
 	{
-		var x = h;
-		return x;
+		return h;
 	}
 
 	internal unsafe static std._Scalar_ptr_iterator_tag ScalarPointerTag(std.UShortVectorIterator* h, 
@@ -2595,8 +2532,7 @@ internal partial class Module1
 	internal unsafe static int UShortVectorIteratorDistance(std.UShortVectorIterator* h, std.UShortVectorIterator* _Right)
 	{
 		CheckUShortVectorIteratorCompat(h, _Right);
-		int s = *(int*)((nint)h + 8) - *(int*)((nint)_Right + 8) >> 1;
-		return s;
+		return *(int*)((nint)h + 8) - *(int*)((nint)_Right + 8) >> 1;
 	}
 
 	internal unsafe static std.StringList.Iterator2* InitStringListIterator2(std.StringList.Iterator2* h, std.StringListNodeBase._Node* _Pnode, 
@@ -2609,15 +2545,13 @@ internal partial class Module1
 	internal unsafe static std.bidirectional_iterator_tag* BidirectionalIteratorCategory(
 		std.bidirectional_iterator_tag* h, std.StringList.Iterator2* s)
 	{
-		std.bidirectional_iterator_tag* t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static std.random_access_iterator_tag* PointerIteratorCategory(
 		std.random_access_iterator_tag* h, ushort** __formal)
 	{
-		std.random_access_iterator_tag* t = h;
-		return t;
+		return h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2632,8 +2566,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -2649,15 +2582,13 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static std.random_access_iterator_tag* UShortVectorIteratorCategory(
 		std.random_access_iterator_tag* h, std.UShortVectorIterator* s)
 	{
-		std.random_access_iterator_tag* t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static ushort* UncheckedIteratorBase(ushort** _It)
@@ -2684,8 +2615,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static void FillUShortsLoop(ushort* _First, uint _Count, ushort* _Val, 
@@ -2705,8 +2635,7 @@ internal partial class Module1
 
 	internal unsafe static ushort* UncheckedIteratorBase(ushort** _It, std._Unchanged_checked_iterator_base_type_tag __unnamed001)
 	{
-		ushort* h = *_It;
-		return h;
+		return *_It;
 	}
 
 	/// <summary>
@@ -2753,8 +2682,7 @@ internal partial class Module1
 
 	internal unsafe static IReferenceClock* GetReferenceClock(directmidi.CMasterClock* h)
 	{
-		IReferenceClock* s = *(IReferenceClock**)h;
-		return s;
+		return *(IReferenceClock**)h;
 	}
 
 	internal unsafe static directmidi.CMidiPort* InitMidiPort(directmidi.CMidiPort* h, uint dwType)
@@ -2808,8 +2736,7 @@ internal partial class Module1
 
 	internal unsafe static IReferenceClock* GetOutputPortClock(directmidi.COutputPort* h)
 	{
-		IReferenceClock* s = *(IReferenceClock**)((nint)h + 56);
-		return s;
+		return *(IReferenceClock**)((nint)h + 56);
 	}
 
 	/// <summary>
@@ -2820,8 +2747,7 @@ internal partial class Module1
 		var h = (uint)Status;
 		h |= (uint)DataByte1 << 8;
 		h |= (uint)DataByte2 << 16;
-		var s = h;
-		return s;
+		return h;
 	}
 
 	/// <summary>
@@ -2833,8 +2759,7 @@ internal partial class Module1
 		var h = (uint)Command | (uint)Channel;
 		h |= (uint)DataByte1 << 8;
 		h |= (uint)DataByte2 << 16;
-		var s = h;
-		return s;
+		return h;
 	}
 
 	internal unsafe static directmidi.CPerformance* InitPerformance(directmidi.CPerformance* h)
@@ -2862,8 +2787,7 @@ internal partial class Module1
 
 	internal unsafe static IDirectMusicSegmentState* GetSegmentState(ATL.SegmentStateHolderBase* h)
 	{
-		IDirectMusicSegmentState* s = *(IDirectMusicSegmentState**)h;
-		return s;
+		return *(IDirectMusicSegmentState**)h;
 	}
 
 	internal unsafe static ATL.SegmentStateHolderBase* ResetSegmentStateHolderBase(ATL.SegmentStateHolderBase* h)
@@ -2951,8 +2875,7 @@ internal partial class Module1
 		*(int*)((nint)pInstDownload + 112) = 16;
 		*(int*)((nint)pInstDownload + 116) = 0;
 		*(int*)((nint)pInstDownload + 128) = 3;
-		var s = 1;
-		return s;
+		return 1;
 	}
 
 	/// <summary>
@@ -2976,8 +2899,7 @@ internal partial class Module1
 		// length are not carried into the header.
 		MemoryCopy((void*)((nint)pWaveDownload + 36), pwfex, 18u);
 		*(int*)((nint)pWaveDownload + 56) = (int)dwWaveSize;
-		var s = 1;
-		return s;
+		return 1;
 	}
 
 	internal unsafe static void SetPatch(directmidi.CSampleInstrument* h, uint dwPatch)
@@ -3052,8 +2974,7 @@ internal partial class Module1
 	internal unsafe static std.PerformanceList.Iterator* AssignPerformanceListIterator(std.PerformanceList.Iterator* h, std.PerformanceList.Iterator* s)
 	{
 		AssignPerformanceListConstIterator((std.PerformanceList.ConstIterator*)h, (std.PerformanceList.ConstIterator*)s);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	[SpecialName]
@@ -3067,22 +2988,19 @@ internal partial class Module1
 	{
 		AssignPerformanceListIteratorBase((std.PerformanceListIteratorBase*)h, (std.PerformanceListIteratorBase*)s);
 		*(int*)((nint)h + 8) = *(int*)((nint)s + 8);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static std.PerformanceListIteratorBase* AssignPerformanceListIteratorBase(std.PerformanceListIteratorBase* h, std.PerformanceListIteratorBase* s)
 	{
 		AssignPerformanceListIteratorCore((std.PerformanceListIteratorCore*)h, (std.PerformanceListIteratorCore*)s);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	internal unsafe static std.PerformanceListIteratorCore* AssignPerformanceListIteratorCore(std.PerformanceListIteratorCore* h, std.PerformanceListIteratorCore* s)
 	{
 		IteratorAdopt((std._Iterator_base*)h, (std._Iterator_base*)s);
-		var t = h;
-		return t;
+		return h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3097,8 +3015,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	/// <summary>
@@ -3131,8 +3048,7 @@ internal partial class Module1
 
 	internal unsafe static IDirectMusicPerformance8** GetSetNodeValue(std.PerformanceList.Iterator* h)
 	{
-		IDirectMusicPerformance8** s = GetPerformanceListConstIteratorValue((std.PerformanceList.ConstIterator*)h);
-		return s;
+		return GetPerformanceListConstIteratorValue((std.PerformanceList.ConstIterator*)h);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3147,8 +3063,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static void DestroyPerformanceListBaseA(std.PerformanceListBaseA* h)
@@ -3168,14 +3083,12 @@ internal partial class Module1
 
 	internal unsafe static std.PerformanceListNodeBase._Node** PerformanceListNextNode(std.PerformanceListNodeBase._Node* _Pnode)
 	{
-		var h = (std.PerformanceListNodeBase._Node**)_Pnode;
-		return h;
+		return (std.PerformanceListNodeBase._Node**)_Pnode;
 	}
 
 	internal unsafe static std.PerformanceListNodeBase._Node** PerformanceListPrevNode(std.PerformanceListNodeBase._Node* _Pnode)
 	{
-		var h = (std.PerformanceListNodeBase._Node**)((nint)_Pnode + 4);
-		return h;
+		return (std.PerformanceListNodeBase._Node**)((nint)_Pnode + 4);
 	}
 
 	/// <summary>
@@ -3227,8 +3140,7 @@ internal partial class Module1
 	internal unsafe static std.PerformanceList.Iterator* IncrementPerformanceListIterator(std.PerformanceList.Iterator* h)
 	{
 		IncrementPerformanceListConstIterator((std.PerformanceList.ConstIterator*)h);
-		var s = h;
-		return s;
+		return h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3244,14 +3156,12 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static std.PerformanceListNodeBase._Node* GetPerformanceListConstIteratorNode(std.PerformanceList.ConstIterator* h)
 	{
-		std.PerformanceListNodeBase._Node* s = *(std.PerformanceListNodeBase._Node**)((nint)h + 8);
-		return s;
+		return *(std.PerformanceListNodeBase._Node**)((nint)h + 8);
 	}
 
 	internal unsafe static std.PerformanceListIteratorBase* InitPerformanceListIteratorBase(std.PerformanceListIteratorBase* h)
@@ -3268,14 +3178,12 @@ internal partial class Module1
 
 	internal unsafe static IDirectMusicPerformance8** PerformanceListNodeValue(std.PerformanceListNodeBase._Node* _Pnode)
 	{
-		var h = (IDirectMusicPerformance8**)((nint)_Pnode + 8);
-		return h;
+		return (IDirectMusicPerformance8**)((nint)_Pnode + 8);
 	}
 
 	internal unsafe static std.PerformanceListNodeBase._Node* AllocatePerformanceListNode(std.PerformanceListNodeAllocator* h, uint _Count)
 	{
-		var s = AllocatePerformanceNodes(_Count, null);
-		return s;
+		return AllocatePerformanceNodes(_Count, null);
 	}
 
 	internal unsafe static void ConstructPerformanceNodePointer(std.PerformanceListNodePtrAllocator* h, std.PerformanceListNodeBase._Node** _Ptr, 
@@ -3291,8 +3199,7 @@ internal partial class Module1
 
 	internal unsafe static uint SetMaxSize(std.PerformanceList* h)
 	{
-		var s = SetMaxCount((std.PerformanceListAllocator*)((nint)h + 12));
-		return s;
+		return SetMaxCount((std.PerformanceListAllocator*)((nint)h + 12));
 	}
 
 	internal unsafe static void ConstructPerformanceValue(std.PerformanceListAllocator* h, IDirectMusicPerformance8** _Ptr, IDirectMusicPerformance8** _Val)
@@ -3318,8 +3225,7 @@ internal partial class Module1
 		{
 			x = 1u;
 		}
-		var t = x;
-		return t;
+		return x;
 	}
 
 	internal unsafe static void DestroyPerformanceListNodeObject(std.PerformanceListNodeBase._Node* _Ptr)
@@ -3392,15 +3298,13 @@ internal partial class Module1
 
 	internal unsafe static IDirectMusicPerformance8** GetPerformanceListIterator2Value(std.PerformanceList.Iterator2* h)
 	{
-		IDirectMusicPerformance8** s = GetPerformanceListConstIterator2Value((std.PerformanceList.ConstIterator2*)h);
-		return s;
+		return GetPerformanceListConstIterator2Value((std.PerformanceList.ConstIterator2*)h);
 	}
 
 	internal unsafe static std.PerformanceList.Iterator2* IncrementPerformanceListIterator2(std.PerformanceList.Iterator2* h)
 	{
 		IncrementPerformanceListConstIterator2((std.PerformanceList.ConstIterator2*)h);
-		var s = h;
-		return s;
+		return h;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3415,8 +3319,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3432,8 +3335,7 @@ internal partial class Module1
 		{
 			t = 0;
 		}
-		var s = t != 0;
-		return s;
+		return t != 0;
 	}
 
 	internal unsafe static std.PerformanceList.Iterator2* InitPerformanceListIterator2(std.PerformanceList.Iterator2* h, std.PerformanceListNodeBase._Node* _Pnode, 
@@ -3446,8 +3348,7 @@ internal partial class Module1
 	internal unsafe static std.bidirectional_iterator_tag* PerformanceListIteratorCategory(
 		std.bidirectional_iterator_tag* h, std.PerformanceList.Iterator2* s)
 	{
-		std.bidirectional_iterator_tag* t = h;
-		return t;
+		return h;
 	}
 
 	/// <summary>
@@ -3465,8 +3366,7 @@ internal partial class Module1
 		{
 			s = (int)(Log(nTime) / Log(2.0) * 1200.0 * 65536.0);
 		}
-		var h = s;
-		return h;
+		return s;
 	}
 
 	/// <summary>
@@ -3497,8 +3397,7 @@ internal partial class Module1
 		{
 			h = 2147483648u;
 		}
-		var s = (int)h;
-		return s;
+		return (int)h;
 	}
 
 	/// <summary>
@@ -3506,8 +3405,7 @@ internal partial class Module1
 	/// </summary>
 	internal static int ConvertPercentToFixed(double nPercent)
 	{
-		var h = (int)(nPercent * 10.0 * 65536.0);
-		return h;
+		return (int)(nPercent * 10.0 * 65536.0);
 	}
 
 	internal unsafe static CSoundManager* InitSoundManager(CSoundManager* h)
@@ -3565,15 +3463,13 @@ internal partial class Module1
 
 	internal unsafe static uint GetWaveDataSize(CWaveFile* h)
 	{
-		var s = (uint)(*(int*)((nint)h + 48));
-		return s;
+		return (uint)(*(int*)((nint)h + 48));
 	}
 
 	internal unsafe static char* FindLastWideChar(char* _Str, 
 		[MarshalAs(UnmanagedType.U2)] char _Ch)
 	{
-		char* h = FindWideChar(_Str, _Ch);
-		return h;
+		return FindWideChar(_Str, _Ch);
 	}
 
 	/// <summary>
@@ -3591,15 +3487,13 @@ internal partial class Module1
 		{
 			s = (x & 65535u) | 458752u | 2147483648u;
 		}
-		var h = (int)s;
-		return h;
+		return (int)s;
 	}
 
 	internal unsafe static int MessageBox(HWND__* hWnd, char* lpText, char* lpCaption, 
 		uint uType)
 	{
-		var h = MessageBoxW(hWnd, lpText, lpCaption, uType);
-		return h;
+		return MessageBoxW(hWnd, lpText, lpCaption, uType);
 	}
 
 	/// <summary>
@@ -3895,15 +3789,13 @@ internal partial class Module1
 
 	internal unsafe static int DXUtil_GetDXSDKMediaPathCb(char* szDest, int cbDest)
 	{
-		var h = DXUtil_GetDXSDKMediaPathCch(szDest, (int)((uint)cbDest / 2u));
-		return h;
+		return DXUtil_GetDXSDKMediaPathCch(szDest, (int)((uint)cbDest / 2u));
 	}
 
 	internal unsafe static int DXUtil_FindMediaFileCb(char* szDestPath, int cbDest, 
 		char* strFilename)
 	{
-		var h = DXUtil_FindMediaFileCch(szDestPath, (int)((uint)cbDest / 2u), strFilename);
-		return h;
+		return DXUtil_FindMediaFileCch(szDestPath, (int)((uint)cbDest / 2u), strFilename);
 	}
 
 	/// <summary>
@@ -3922,8 +3814,7 @@ internal partial class Module1
 		{
 			s = 0;
 		}
-		var h = s != 0;
-		return h;
+		return s != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3938,8 +3829,7 @@ internal partial class Module1
 		{
 			s = 0;
 		}
-		var h = s != 0;
-		return h;
+		return s != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3954,8 +3844,7 @@ internal partial class Module1
 		{
 			s = 0;
 		}
-		var h = s != 0;
-		return h;
+		return s != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -3970,8 +3859,7 @@ internal partial class Module1
 		{
 			s = 0;
 		}
-		var h = s != 0;
-		return h;
+		return s != 0;
 	}
 
 	/// <summary>
@@ -4009,8 +3897,7 @@ internal partial class Module1
 	internal unsafe static int ReturnCookie(void* cookie)
 	{
 		GC.KeepAlive(int.MaxValue);
-		var h = 0;
-		return h;
+		return 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -4026,15 +3913,13 @@ internal partial class Module1
 		{
 			h = 1;
 		}
-		var s = h != 0;
-		return s;
+		return h != 0;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsCdlActive()
 	{
-		bool h = ModuleLoaded;
-		return h;
+		return ModuleLoaded;
 	}
 
 	internal static void ResetExitCount()
@@ -4114,8 +3999,7 @@ internal partial class Module1
 			CRuntimeInitialized = false;
 		}
 		StartupComplete = false;
-		var h = 0;
-		return h;
+		return 0;
 	}
 
 	/// <summary>
@@ -4252,14 +4136,12 @@ internal partial class Module1
 	{
 		var gchandle = (GCHandle)new IntPtr(*(int*)h);
 		gchandle.Target = t;
-		var result = h;
-		return result;
+		return h;
 	}
 
 	internal unsafe static string GetNativeHandleTarget(NativeHandle* h)
 	{
-		var result = (string)((GCHandle)new IntPtr(*(int*)h)).Target;
-		return result;
+		return (string)((GCHandle)new IntPtr(*(int*)h)).Target;
 	}
 
 	/// <summary>
@@ -4397,8 +4279,7 @@ internal partial class Module1
 	internal static bool InitLockAndAcquire()
 	{
 		AcquireInitLock();
-		bool result = HasLockObject();
-		return result;
+		return HasLockObject();
 	}
 
 	[DebuggerStepThrough]
@@ -4565,8 +4446,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal static ModuleHandle GetThisModuleHandle()
 	{
-		var result = typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
-		return result;
+		return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
 	}
 
 	/// <summary>
@@ -4579,7 +4459,6 @@ internal partial class Module1
 		var moduleHandle = GetThisModuleHandle();
 		var methodHandle = moduleHandle.ResolveMethodHandle((int)(nint)(void*)methodToken);
 		var functionPointer = methodHandle.GetFunctionPointer();
-		var result = (delegate*<void*>)functionPointer.ToPointer();
-		return result;
+		return (delegate*<void*>)functionPointer.ToPointer();
 	}
 }

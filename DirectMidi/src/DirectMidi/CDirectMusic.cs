@@ -26,8 +26,7 @@ public class DirectMusicBase
 	internal unsafe directmidi.CDirectMusic* baseref()
 	{
 		checkbase();
-		directmidi.CDirectMusic* result = @base;
-		return result;
+		return @base;
 	}
 
 	public DirectMusicBase()
@@ -85,8 +84,7 @@ public partial class CDirectMusic : DirectMusicCore
 {
 	public int Initialize()
 	{
-		int result = Initialize(IntPtr.Zero);
-		return result;
+		return Initialize(IntPtr.Zero);
 	}
 
 	/// <summary>
@@ -105,8 +103,7 @@ public partial class CDirectMusic : DirectMusicCore
 			IntPtr zero = IntPtr.Zero;
 			hWnd2 = zero;
 		}
-		int result = Initialize(hWnd2);
-		return result;
+		return Initialize(hWnd2);
 	}
 
 	/// <summary>
@@ -114,8 +111,7 @@ public partial class CDirectMusic : DirectMusicCore
 	/// </summary>
 	public int Initialize(IntPtr hWnd)
 	{
-		int result = Initialize(hWnd, null);
-		return result;
+		return Initialize(hWnd, null);
 	}
 
 	/// <summary>
@@ -133,8 +129,7 @@ public partial class CDirectMusic : DirectMusicCore
 			IntPtr zero = IntPtr.Zero;
 			hWnd2 = zero;
 		}
-		int result = Initialize(hWnd2, pDirectSound);
-		return result;
+		return Initialize(hWnd2, pDirectSound);
 	}
 
 	public CDirectMusic()

@@ -12,8 +12,7 @@ public partial class CInputPort : MidiInputPort, CMidiPort
 	/// </summary>
 	public int ActivatePort(INFOPORT InfoPort)
 	{
-		int result = ActivatePort(InfoPort, 32u);
-		return result;
+		return ActivatePort(InfoPort, 32u);
 	}
 
 	/// <summary>
@@ -21,8 +20,7 @@ public partial class CInputPort : MidiInputPort, CMidiPort
 	/// </summary>
 	public int ActivatePortFromInterface(IDirectMusicPort pPort)
 	{
-		int result = ActivatePortFromInterface(pPort, 32u);
-		return result;
+		return ActivatePortFromInterface(pPort, 32u);
 	}
 
 	public CInputPort()

@@ -26,8 +26,7 @@ public class OutputPortBase
 	internal unsafe directmidi.COutputPort* baseref()
 	{
 		checkbase();
-		directmidi.COutputPort* result = @base;
-		return result;
+		return @base;
 	}
 
 	public OutputPortBase()
@@ -37,8 +36,7 @@ public class OutputPortBase
 	[SpecialName]
 	internal unsafe directmidi.COutputPort* op_Implicit()
 	{
-		directmidi.COutputPort* result = baseref();
-		return result;
+		return baseref();
 	}
 }
 
@@ -106,14 +104,12 @@ public partial class COutputPort : MidiOutputPort, CMidiPort
 	/// </summary>
 	public int ActivatePort(INFOPORT InfoPort)
 	{
-		int result = ActivatePort(InfoPort, 32u);
-		return result;
+		return ActivatePort(InfoPort, 32u);
 	}
 
 	public int ActivatePortFromInterface(IDirectMusicPort pPort)
 	{
-		int result = ActivatePortFromInterface(pPort, 32u);
-		return result;
+		return ActivatePortFromInterface(pPort, 32u);
 	}
 
 	public COutputPort()

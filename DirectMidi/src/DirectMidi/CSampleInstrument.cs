@@ -29,15 +29,13 @@ public class SampleInstrumentBase
 	internal unsafe directmidi.CSampleInstrument* baseref()
 	{
 		checkbase();
-		directmidi.CSampleInstrument* result = @base;
-		return result;
+		return @base;
 	}
 
 	[SpecialName]
 	internal unsafe directmidi.CSampleInstrument* op_Implicit()
 	{
-		directmidi.CSampleInstrument* result = baseref();
-		return result;
+		return baseref();
 	}
 }
 

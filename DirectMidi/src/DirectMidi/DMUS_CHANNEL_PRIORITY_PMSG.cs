@@ -19,15 +19,13 @@ public class DMUS_CHANNEL_PRIORITY_PMSG : DMUS_PMSG
 	internal unsafe _DMUS_CHANNEL_PRIORITY_PMSG* op_Implicit()
 	{
 		checkbase();
-		_DMUS_CHANNEL_PRIORITY_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe _DMUS_CHANNEL_PRIORITY_PMSG* baseref()
 	{
 		checkbase();
-		_DMUS_CHANNEL_PRIORITY_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe DMUS_CHANNEL_PRIORITY_PMSG(_DMUS_CHANNEL_PRIORITY_PMSG* val)
@@ -44,8 +42,7 @@ public class DMUS_CHANNEL_PRIORITY_PMSG : DMUS_PMSG
 		{
 			checkbase();
 			// The 32-bit field at byte 56 comes right after the 56-byte common header.
-			uint result = (uint)(*(int*)((nint)@base + 56));
-			return result;
+			return (uint)(*(int*)((nint)@base + 56));
 		}
 		set
 		{

@@ -18,15 +18,13 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 	internal unsafe _DMUS_CURVE_PMSG* op_Implicit()
 	{
 		checkbase();
-		_DMUS_CURVE_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe _DMUS_CURVE_PMSG* baseref()
 	{
 		checkbase();
-		_DMUS_CURVE_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe DMUS_CURVE_PMSG(_DMUS_CURVE_PMSG* val)
@@ -43,8 +41,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			int result = *(int*)((nint)@base + 56);
-			return result;
+			return *(int*)((nint)@base + 56);
 		}
 		set
 		{
@@ -58,8 +55,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			int result = *(int*)((nint)@base + 60);
-			return result;
+			return *(int*)((nint)@base + 60);
 		}
 		set
 		{
@@ -73,8 +69,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			int result = *(int*)((nint)@base + 64);
-			return result;
+			return *(int*)((nint)@base + 64);
 		}
 		set
 		{
@@ -88,8 +83,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			short result = *(short*)((nint)@base + 68);
-			return result;
+			return *(short*)((nint)@base + 68);
 		}
 		set
 		{
@@ -103,8 +97,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			short result = *(short*)((nint)@base + 70);
-			return result;
+			return *(short*)((nint)@base + 70);
 		}
 		set
 		{
@@ -118,8 +111,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			short result = *(short*)((nint)@base + 72);
-			return result;
+			return *(short*)((nint)@base + 72);
 		}
 		set
 		{
@@ -133,8 +125,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			ushort result = *(ushort*)((nint)@base + 74);
-			return result;
+			return *(ushort*)((nint)@base + 74);
 		}
 		set
 		{
@@ -148,8 +139,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			short result = *(short*)((nint)@base + 76);
-			return result;
+			return *(short*)((nint)@base + 76);
 		}
 		set
 		{
@@ -163,8 +153,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 78);
-			return result;
+			return *(byte*)((nint)@base + 78);
 		}
 		set
 		{
@@ -178,8 +167,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 79);
-			return result;
+			return *(byte*)((nint)@base + 79);
 		}
 		set
 		{
@@ -197,8 +185,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			DMUS_CURVET result = (DMUS_CURVET)(*(byte*)((nint)@base + 80));
-			return result;
+			return (DMUS_CURVET)(*(byte*)((nint)@base + 80));
 		}
 		set
 		{
@@ -212,8 +199,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			DMUS_CURVES result = (DMUS_CURVES)(*(byte*)((nint)@base + 81));
-			return result;
+			return (DMUS_CURVES)(*(byte*)((nint)@base + 81));
 		}
 		set
 		{
@@ -227,8 +213,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 82);
-			return result;
+			return *(byte*)((nint)@base + 82);
 		}
 		set
 		{
@@ -245,8 +230,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			DMUS_CURVE result = (DMUS_CURVE)(*(byte*)((nint)@base + 83));
-			return result;
+			return (DMUS_CURVE)(*(byte*)((nint)@base + 83));
 		}
 		set
 		{
@@ -260,8 +244,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			ushort result = *(ushort*)((nint)@base + 84);
-			return result;
+			return *(ushort*)((nint)@base + 84);
 		}
 		set
 		{
@@ -275,8 +258,7 @@ public class DMUS_CURVE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			ushort result = *(ushort*)((nint)@base + 86);
-			return result;
+			return *(ushort*)((nint)@base + 86);
 		}
 		set
 		{

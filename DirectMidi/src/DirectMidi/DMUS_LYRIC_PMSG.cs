@@ -18,15 +18,13 @@ public class DMUS_LYRIC_PMSG : DMUS_PMSG
 	internal unsafe _DMUS_LYRIC_PMSG* op_Implicit()
 	{
 		checkbase();
-		_DMUS_LYRIC_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe _DMUS_LYRIC_PMSG* baseref()
 	{
 		checkbase();
-		_DMUS_LYRIC_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe DMUS_LYRIC_PMSG(_DMUS_LYRIC_PMSG* val)
@@ -43,8 +41,7 @@ public class DMUS_LYRIC_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			string result = Module1.WideToString((char*)((nint)@base + 56));
-			return result;
+			return Module1.WideToString((char*)((nint)@base + 56));
 		}
 	}
 }

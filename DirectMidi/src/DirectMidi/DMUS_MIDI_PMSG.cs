@@ -18,15 +18,13 @@ public class DMUS_MIDI_PMSG : DMUS_PMSG
 	internal unsafe _DMUS_MIDI_PMSG* op_Implicit()
 	{
 		checkbase();
-		_DMUS_MIDI_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe _DMUS_MIDI_PMSG* baseref()
 	{
 		checkbase();
-		_DMUS_MIDI_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe DMUS_MIDI_PMSG(_DMUS_MIDI_PMSG* val)
@@ -40,8 +38,7 @@ public class DMUS_MIDI_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 56);
-			return result;
+			return *(byte*)((nint)@base + 56);
 		}
 		set
 		{
@@ -55,8 +52,7 @@ public class DMUS_MIDI_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 57);
-			return result;
+			return *(byte*)((nint)@base + 57);
 		}
 		set
 		{
@@ -70,8 +66,7 @@ public class DMUS_MIDI_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 58);
-			return result;
+			return *(byte*)((nint)@base + 58);
 		}
 		set
 		{

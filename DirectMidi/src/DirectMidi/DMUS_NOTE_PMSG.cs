@@ -18,15 +18,13 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 	internal unsafe _DMUS_NOTE_PMSG* op_Implicit()
 	{
 		checkbase();
-		_DMUS_NOTE_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe _DMUS_NOTE_PMSG* baseref()
 	{
 		checkbase();
-		_DMUS_NOTE_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe DMUS_NOTE_PMSG(_DMUS_NOTE_PMSG* val)
@@ -40,8 +38,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			int result = *(int*)((nint)@base + 56);
-			return result;
+			return *(int*)((nint)@base + 56);
 		}
 		set
 		{
@@ -55,8 +52,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			ushort result = *(ushort*)((nint)@base + 60);
-			return result;
+			return *(ushort*)((nint)@base + 60);
 		}
 		set
 		{
@@ -70,8 +66,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			ushort result = *(ushort*)((nint)@base + 62);
-			return result;
+			return *(ushort*)((nint)@base + 62);
 		}
 		set
 		{
@@ -85,8 +80,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			short result = *(short*)((nint)@base + 64);
-			return result;
+			return *(short*)((nint)@base + 64);
 		}
 		set
 		{
@@ -100,8 +94,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 66);
-			return result;
+			return *(byte*)((nint)@base + 66);
 		}
 		set
 		{
@@ -115,8 +108,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 67);
-			return result;
+			return *(byte*)((nint)@base + 67);
 		}
 		set
 		{
@@ -130,8 +122,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 68);
-			return result;
+			return *(byte*)((nint)@base + 68);
 		}
 		set
 		{
@@ -149,8 +140,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			DMUS_NOTEF result = (DMUS_NOTEF)(*(byte*)((nint)@base + 69));
-			return result;
+			return (DMUS_NOTEF)(*(byte*)((nint)@base + 69));
 		}
 		set
 		{
@@ -164,8 +154,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 70);
-			return result;
+			return *(byte*)((nint)@base + 70);
 		}
 		set
 		{
@@ -179,8 +168,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 71);
-			return result;
+			return *(byte*)((nint)@base + 71);
 		}
 		set
 		{
@@ -194,8 +182,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 72);
-			return result;
+			return *(byte*)((nint)@base + 72);
 		}
 		set
 		{
@@ -209,8 +196,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			DMUS_PLAYMODE result = (DMUS_PLAYMODE)(*(byte*)((nint)@base + 73));
-			return result;
+			return (DMUS_PLAYMODE)(*(byte*)((nint)@base + 73));
 		}
 		set
 		{
@@ -224,8 +210,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 74);
-			return result;
+			return *(byte*)((nint)@base + 74);
 		}
 		set
 		{
@@ -239,8 +224,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			byte result = *(byte*)((nint)@base + 75);
-			return result;
+			return *(byte*)((nint)@base + 75);
 		}
 		set
 		{
@@ -257,8 +241,7 @@ public class DMUS_NOTE_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			sbyte result = *(sbyte*)((nint)@base + 76);
-			return result;
+			return *(sbyte*)((nint)@base + 76);
 		}
 		set
 		{

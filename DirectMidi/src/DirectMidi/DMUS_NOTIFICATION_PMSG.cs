@@ -19,15 +19,13 @@ public class DMUS_NOTIFICATION_PMSG : DMUS_PMSG
 	internal unsafe _DMUS_NOTIFICATION_PMSG* op_Implicit()
 	{
 		checkbase();
-		_DMUS_NOTIFICATION_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe _DMUS_NOTIFICATION_PMSG* baseref()
 	{
 		checkbase();
-		_DMUS_NOTIFICATION_PMSG* result = @base;
-		return result;
+		return @base;
 	}
 
 	internal unsafe DMUS_NOTIFICATION_PMSG(_DMUS_NOTIFICATION_PMSG* val)
@@ -44,8 +42,7 @@ public class DMUS_NOTIFICATION_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			Guid result = Module1.ToSystemGuid((_GUID*)((nint)@base + 56));
-			return result;
+			return Module1.ToSystemGuid((_GUID*)((nint)@base + 56));
 		}
 	}
 
@@ -54,8 +51,7 @@ public class DMUS_NOTIFICATION_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			DMUS_NOTIFICATION result = (DMUS_NOTIFICATION)(uint)(*(int*)((nint)@base + 72));
-			return result;
+			return (DMUS_NOTIFICATION)(uint)(*(int*)((nint)@base + 72));
 		}
 		set
 		{
@@ -69,8 +65,7 @@ public class DMUS_NOTIFICATION_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)((nint)@base + 76));
-			return result;
+			return (uint)(*(int*)((nint)@base + 76));
 		}
 		set
 		{
@@ -84,8 +79,7 @@ public class DMUS_NOTIFICATION_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)((nint)@base + 80));
-			return result;
+			return (uint)(*(int*)((nint)@base + 80));
 		}
 		set
 		{

@@ -30,8 +30,7 @@ public class PmsgBase
 	internal unsafe _DMUS_PMSG* baseref()
 	{
 		checkbase();
-		_DMUS_PMSG* result = NativeMessage;
-		return result;
+		return NativeMessage;
 	}
 }
 
@@ -46,8 +45,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)NativeMessage);
-			return result;
+			return (uint)(*(int*)NativeMessage);
 		}
 		set
 		{
@@ -61,8 +59,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			long result = *(long*)((nint)NativeMessage + 8);
-			return result;
+			return *(long*)((nint)NativeMessage + 8);
 		}
 		set
 		{
@@ -76,8 +73,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			int result = *(int*)((nint)NativeMessage + 16);
-			return result;
+			return *(int*)((nint)NativeMessage + 16);
 		}
 		set
 		{
@@ -91,8 +87,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)((nint)NativeMessage + 20));
-			return result;
+			return (uint)(*(int*)((nint)NativeMessage + 20));
 		}
 		set
 		{
@@ -106,8 +101,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)((nint)NativeMessage + 24));
-			return result;
+			return (uint)(*(int*)((nint)NativeMessage + 24));
 		}
 		set
 		{
@@ -121,8 +115,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)((nint)NativeMessage + 28));
-			return result;
+			return (uint)(*(int*)((nint)NativeMessage + 28));
 		}
 		set
 		{
@@ -139,8 +132,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			IDirectMusicTool result = new IDirectMusicTool(*(global::IDirectMusicTool**)((nint)NativeMessage + 32), addRef: true);
-			return result;
+			return new IDirectMusicTool(*(global::IDirectMusicTool**)((nint)NativeMessage + 32), addRef: true);
 		}
 	}
 
@@ -149,8 +141,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			IDirectMusicGraph result = new IDirectMusicGraph(*(global::IDirectMusicGraph**)((nint)NativeMessage + 36), addRef: true);
-			return result;
+			return new IDirectMusicGraph(*(global::IDirectMusicGraph**)((nint)NativeMessage + 36), addRef: true);
 		}
 	}
 
@@ -159,8 +150,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			DMUS_PMSGT result = (DMUS_PMSGT)(uint)(*(int*)((nint)NativeMessage + 40));
-			return result;
+			return (DMUS_PMSGT)(uint)(*(int*)((nint)NativeMessage + 40));
 		}
 		set
 		{
@@ -174,8 +164,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)((nint)NativeMessage + 44));
-			return result;
+			return (uint)(*(int*)((nint)NativeMessage + 44));
 		}
 		set
 		{
@@ -189,8 +178,7 @@ public class DMUS_PMSG : PmsgBase
 		get
 		{
 			checkbase();
-			uint result = (uint)(*(int*)((nint)NativeMessage + 48));
-			return result;
+			return (uint)(*(int*)((nint)NativeMessage + 48));
 		}
 		set
 		{

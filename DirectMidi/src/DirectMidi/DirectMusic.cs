@@ -92,8 +92,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				string result = Module1.WideToString((char*)((sbyte*)@base + 0));
-				return result;
+				return Module1.WideToString((char*)((sbyte*)@base + 0));
 			}
 			set
 			{
@@ -109,8 +108,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				uint result = (uint)(*(int*)((sbyte*)@base + 520));
-				return result;
+				return (uint)(*(int*)((sbyte*)@base + 520));
 			}
 			set
 			{
@@ -229,8 +227,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				DMUS_CLOCKTYPE result = (DMUS_CLOCKTYPE)(*(int*)((sbyte*)@base + 0));
-				return result;
+				return (DMUS_CLOCKTYPE)(*(int*)((sbyte*)@base + 0));
 			}
 			set
 			{
@@ -248,8 +245,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				Guid result = Module1.ToSystemGuid((_GUID*)((sbyte*)@base + 4));
-				return result;
+				return Module1.ToSystemGuid((_GUID*)((sbyte*)@base + 4));
 			}
 		}
 
@@ -258,8 +254,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				string result = Module1.WideToString((char*)((sbyte*)@base + 20));
-				return result;
+				return Module1.WideToString((char*)((sbyte*)@base + 20));
 			}
 			set
 			{
@@ -275,8 +270,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				uint result = (uint)(*(int*)((sbyte*)@base + 276));
-				return result;
+				return (uint)(*(int*)((sbyte*)@base + 276));
 			}
 			set
 			{
@@ -304,14 +298,12 @@ namespace DirectMidi
 
 		public string ErrorToString()
 		{
-			string result = errorToStringRet;
-			return result;
+			return errorToStringRet;
 		}
 
 		public string GetErrorDescription()
 		{
-			string result = getErrorDescriptionRet;
-			return result;
+			return getErrorDescriptionRet;
 		}
 
 		/// <summary>
@@ -369,14 +361,12 @@ namespace DirectMidi
 		/// </summary>
 		public int Stop(ISegment Segment)
 		{
-			int result = Stop(Segment, 0L);
-			return result;
+			return Stop(Segment, 0L);
 		}
 
 		public int Stop(ISegment Segment, long i64StopTime)
 		{
-			int result = Stop(Segment, i64StopTime, 0u);
-			return result;
+			return Stop(Segment, i64StopTime, 0u);
 		}
 	}
 
@@ -388,8 +378,7 @@ namespace DirectMidi
 		internal unsafe directmidi.CAPathPerformance* op_Implicit()
 		{
 			checkbase();
-			directmidi.CAPathPerformance* result = @base;
-			return result;
+			return @base;
 		}
 
 		internal unsafe directmidi.CAPathPerformance* baseref()
@@ -441,16 +430,14 @@ namespace DirectMidi
 			{
 				handle = IntPtr.Zero;
 			}
-			int result = Initialize(DMusic, ppDirectSound, handle);
-			return result;
+			return Initialize(DMusic, ppDirectSound, handle);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, IntPtr hWnd)
 		{
 			// Defaults to a shared stereo-plus-reverb path with 64 performance channels, no audio
 			// flags and no audio parameters. The chain below fills these in one step at a time.
-			int result = Initialize(DMusic, ppDirectSound, hWnd, DMUS_APATH.SHARED_STEREOPLUSREVERB);
-			return result;
+			return Initialize(DMusic, ppDirectSound, hWnd, DMUS_APATH.SHARED_STEREOPLUSREVERB);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, Control hWnd, DMUS_APATH dwDefaultPathType)
@@ -464,14 +451,12 @@ namespace DirectMidi
 			{
 				handle = IntPtr.Zero;
 			}
-			int result = Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType);
-			return result;
+			return Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, IntPtr hWnd, DMUS_APATH dwDefaultPathType)
 		{
-			int result = Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, 64u);
-			return result;
+			return Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, 64u);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, Control hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount)
@@ -485,14 +470,12 @@ namespace DirectMidi
 			{
 				handle = IntPtr.Zero;
 			}
-			int result = Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType, dwPChannelCount);
-			return result;
+			return Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType, dwPChannelCount);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, IntPtr hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount)
 		{
-			int result = Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, (DMUS_AUDIOF)0u);
-			return result;
+			return Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, (DMUS_AUDIOF)0u);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, Control hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount, DMUS_AUDIOF dwFlags)
@@ -506,14 +489,12 @@ namespace DirectMidi
 			{
 				handle = IntPtr.Zero;
 			}
-			int result = Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType, dwPChannelCount, dwFlags);
-			return result;
+			return Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType, dwPChannelCount, dwFlags);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, IntPtr hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount, DMUS_AUDIOF dwFlags)
 		{
-			int result = Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, dwFlags, (DMUS_AUDIOPARAMS)null);
-			return result;
+			return Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, dwFlags, (DMUS_AUDIOPARAMS)null);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, Control hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount, DMUS_AUDIOF dwFlags, DMUS_AUDIOPARAMS pAudioParams)
@@ -527,8 +508,7 @@ namespace DirectMidi
 			{
 				handle = IntPtr.Zero;
 			}
-			int result = Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType, dwPChannelCount, dwFlags, pAudioParams);
-			return result;
+			return Initialize(DMusic, ppDirectSound, handle, dwDefaultPathType, dwPChannelCount, dwFlags, pAudioParams);
 		}
 
 		/// <summary>
@@ -536,26 +516,22 @@ namespace DirectMidi
 		/// </summary>
 		public int PlaySegment(C3DSegment Segment)
 		{
-			int result = PlaySegment(Segment, (DMUS_SEGF)0u);
-			return result;
+			return PlaySegment(Segment, (DMUS_SEGF)0u);
 		}
 
 		public int PlaySegment(C3DSegment Segment, DMUS_SEGF dwFlags)
 		{
-			int result = PlaySegment(Segment, dwFlags, 0L);
-			return result;
+			return PlaySegment(Segment, dwFlags, 0L);
 		}
 
 		public int PlaySegment(ISegment Segment, IAudioPath Path)
 		{
-			int result = PlaySegment(Segment, Path, (DMUS_SEGF)0u);
-			return result;
+			return PlaySegment(Segment, Path, (DMUS_SEGF)0u);
 		}
 
 		public int PlaySegment(ISegment Segment, IAudioPath Path, DMUS_SEGF dwFlags)
 		{
-			int result = PlaySegment(Segment, Path, dwFlags, 0L);
-			return result;
+			return PlaySegment(Segment, Path, dwFlags, 0L);
 		}
 
 		protected virtual void Dispose(bool disposing)
@@ -594,8 +570,7 @@ namespace DirectMidi
 		internal unsafe directmidi.CPortPerformance* op_Implicit()
 		{
 			checkbase();
-			directmidi.CPortPerformance* result = @base;
-			return result;
+			return @base;
 		}
 
 		internal unsafe directmidi.CPortPerformance* baseref()
@@ -642,20 +617,17 @@ namespace DirectMidi
 			{
 				handle = IntPtr.Zero;
 			}
-			int result = Initialize(DMusic, pDirectSound, handle);
-			return result;
+			return Initialize(DMusic, pDirectSound, handle);
 		}
 
 		public int PlaySegment(ISegment Segment)
 		{
-			int result = PlaySegment(Segment, (DMUS_SEGF)0u);
-			return result;
+			return PlaySegment(Segment, (DMUS_SEGF)0u);
 		}
 
 		public int PlaySegment(ISegment Segment, DMUS_SEGF dwFlags)
 		{
-			int result = PlaySegment(Segment, dwFlags, 0L);
-			return result;
+			return PlaySegment(Segment, dwFlags, 0L);
 		}
 
 		protected virtual void Dispose(bool disposing)
@@ -728,8 +700,7 @@ namespace DirectMidi
 		internal unsafe directmidi.CAudioPath* op_Implicit()
 		{
 			checkbase();
-			directmidi.CAudioPath* result = @base;
-			return result;
+			return @base;
 		}
 
 		internal unsafe directmidi.CAudioPath* baseref()
@@ -870,56 +841,47 @@ namespace DirectMidi
 	{
 		public int SetMode(uint dwMode)
 		{
-			int result = SetMode(dwMode, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetMode(dwMode, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetAllBufferParameters([In] ref DS3DBUFFER pcDs3dBuffer)
 		{
-			int result = SetAllBufferParameters(ref pcDs3dBuffer, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetAllBufferParameters(ref pcDs3dBuffer, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetMaxDistance(float flMaxDistance)
 		{
-			int result = SetMaxDistance(flMaxDistance, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetMaxDistance(flMaxDistance, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetMinDistance(float flMinDistance)
 		{
-			int result = SetMinDistance(flMinDistance, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetMinDistance(flMinDistance, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetBufferPosition(float x, float y, float z)
 		{
-			int result = SetBufferPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetBufferPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetConeAngles(uint dwInsideConeAngle, uint dwOutsideConeAngle)
 		{
-			int result = SetConeAngles(dwInsideConeAngle, dwOutsideConeAngle, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetConeAngles(dwInsideConeAngle, dwOutsideConeAngle, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetConeOrientation(float x, float y, float z)
 		{
-			int result = SetConeOrientation(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetConeOrientation(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetConeOutsideVolume(int lConeOutsideVolume)
 		{
-			int result = SetConeOutsideVolume(lConeOutsideVolume, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetConeOutsideVolume(lConeOutsideVolume, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetVelocity(float x, float y, float z)
 		{
-			int result = SetVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 	}
 
@@ -1009,38 +971,32 @@ namespace DirectMidi
 	{
 		public int SetAllListenerParameters([In] ref DS3DLISTENER pcListener)
 		{
-			int result = SetAllListenerParameters(ref pcListener, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetAllListenerParameters(ref pcListener, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetDistanceFactor(float flDistanceFactor)
 		{
-			int result = SetDistanceFactor(flDistanceFactor, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetDistanceFactor(flDistanceFactor, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetDopplerFactor(float flDopplerFactor)
 		{
-			int result = SetDopplerFactor(flDopplerFactor, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetDopplerFactor(flDopplerFactor, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetRolloffFactor(float flRolloffFactor)
 		{
-			int result = SetRolloffFactor(flRolloffFactor, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetRolloffFactor(flRolloffFactor, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetListenerPosition(float x, float y, float z)
 		{
-			int result = SetListenerPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetListenerPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetVelocity(float x, float y, float z)
 		{
-			int result = SetVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 	}
 
@@ -1086,8 +1042,7 @@ namespace DirectMidi
 		internal unsafe directmidi.CSegment* op_Implicit()
 		{
 			checkbase();
-			directmidi.CSegment* result = @base;
-			return result;
+			return @base;
 		}
 
 		internal unsafe directmidi.CSegment* baseref()
@@ -1156,8 +1111,7 @@ namespace DirectMidi
 		internal unsafe directmidi.C3DSegment* op_Implicit()
 		{
 			checkbase();
-			directmidi.C3DSegment* result = @base;
-			return result;
+			return @base;
 		}
 
 		internal unsafe directmidi.C3DSegment* baseref()
@@ -1195,50 +1149,42 @@ namespace DirectMidi
 
 		public int SetMode(uint dwMode)
 		{
-			int result = SetMode(dwMode, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetMode(dwMode, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetAllBufferParameters([In] ref DS3DBUFFER pcDs3dBuffer)
 		{
-			int result = SetAllBufferParameters(ref pcDs3dBuffer, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetAllBufferParameters(ref pcDs3dBuffer, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetMaxDistance(float flMaxDistance)
 		{
-			int result = SetMaxDistance(flMaxDistance, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetMaxDistance(flMaxDistance, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetMinDistance(float flMinDistance)
 		{
-			int result = SetMinDistance(flMinDistance, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetMinDistance(flMinDistance, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetBufferPosition(float x, float y, float z)
 		{
-			int result = SetBufferPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetBufferPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetConeAngles(uint dwInsideConeAngle, uint dwOutsideConeAngle)
 		{
-			int result = SetConeAngles(dwInsideConeAngle, dwOutsideConeAngle, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetConeAngles(dwInsideConeAngle, dwOutsideConeAngle, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetConeOrientation(float x, float y, float z)
 		{
-			int result = SetConeOrientation(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetConeOrientation(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetConeOutsideVolume(int lConeOutsideVolume)
 		{
-			int result = SetConeOutsideVolume(lConeOutsideVolume, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetConeOutsideVolume(lConeOutsideVolume, DS3D_APPLY.IMMEDIATE);
 		}
 
 		/// <summary>
@@ -1247,44 +1193,37 @@ namespace DirectMidi
 		/// </summary>
 		public int SetBufferVelocity(float x, float y, float z)
 		{
-			int result = SetBufferVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetBufferVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetAllListenerParameters([In] ref DS3DLISTENER pcListener)
 		{
-			int result = SetAllListenerParameters(ref pcListener, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetAllListenerParameters(ref pcListener, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetDistanceFactor(float flDistanceFactor)
 		{
-			int result = SetDistanceFactor(flDistanceFactor, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetDistanceFactor(flDistanceFactor, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetDopplerFactor(float flDopplerFactor)
 		{
-			int result = SetDopplerFactor(flDopplerFactor, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetDopplerFactor(flDopplerFactor, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetRolloffFactor(float flRolloffFactor)
 		{
-			int result = SetRolloffFactor(flRolloffFactor, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetRolloffFactor(flRolloffFactor, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetListenerPosition(float x, float y, float z)
 		{
-			int result = SetListenerPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetListenerPosition(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		public int SetListenerVelocity(float x, float y, float z)
 		{
-			int result = SetListenerVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
-			return result;
+			return SetListenerVelocity(x, y, z, DS3D_APPLY.IMMEDIATE);
 		}
 
 		/// <summary>
@@ -1292,14 +1231,12 @@ namespace DirectMidi
 		/// </summary>
 		public int Initialize(CAPathPerformance Performance)
 		{
-			int result = Initialize(Performance, DMUS_APATH.DYNAMIC_3D);
-			return result;
+			return Initialize(Performance, DMUS_APATH.DYNAMIC_3D);
 		}
 
 		public int Initialize(CAPathPerformance Performance, DMUS_APATH dwType)
 		{
-			int result = Initialize(Performance, dwType, 64u);
-			return result;
+			return Initialize(Performance, dwType, 64u);
 		}
 
 		protected virtual void Dispose(bool disposing)
@@ -1402,8 +1339,7 @@ namespace DirectMidi
 		[SpecialName]
 		internal unsafe directmidi.CInstrument* op_Implicit()
 		{
-			directmidi.CInstrument* result = baseref();
-			return result;
+			return baseref();
 		}
 	}
 
@@ -1471,8 +1407,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				uint result = (uint)(*(int*)((sbyte*)@base + 20));
-				return result;
+				return (uint)(*(int*)((sbyte*)@base + 20));
 			}
 			set
 			{
@@ -1486,8 +1421,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				uint result = (uint)(*(int*)((sbyte*)@base + 24));
-				return result;
+				return (uint)(*(int*)((sbyte*)@base + 24));
 			}
 			set
 			{
@@ -1501,8 +1435,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				string result = Module1.WideToString((char*)((sbyte*)@base + 28));
-				return result;
+				return Module1.WideToString((char*)((sbyte*)@base + 28));
 			}
 			set
 			{
@@ -1541,8 +1474,7 @@ namespace DirectMidi
 		[SpecialName]
 		internal unsafe directmidi.CCollection* op_Implicit()
 		{
-			directmidi.CCollection* result = baseref();
-			return result;
+			return baseref();
 		}
 	}
 
@@ -1686,14 +1618,12 @@ namespace DirectMidi
 		/// </summary>
 		public int LoadSegment(string lpstrFileName, out CSegment Segment)
 		{
-			int result = LoadSegment(lpstrFileName, out Segment, false);
-			return result;
+			return LoadSegment(lpstrFileName, out Segment, false);
 		}
 
 		public int LoadSegmentFromResource(string strResource, string strResourceType, out CSegment Segment)
 		{
-			int result = LoadSegmentFromResource(strResource, strResourceType, out Segment, false);
-			return result;
+			return LoadSegmentFromResource(strResource, strResourceType, out Segment, false);
 		}
 	}
 

@@ -45,8 +45,7 @@ namespace DirectMidi
         internal unsafe _DMUS_AUDIOPARAMS* baseref()
         {
             this.checkbase();
-            _DMUS_AUDIOPARAMS* paramsRef = this.@base;
-            return paramsRef;
+            return this.@base;
         }
 
         protected unsafe void checkbase()
@@ -150,8 +149,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                bool flag = *(int*)((byte*)this.@base + 4) != 0;
-                return flag;
+                return *(int*)((byte*)this.@base + 4) != 0;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -165,8 +163,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                DMUS_AUDIOF dmus_audiof = (DMUS_AUDIOF)(uint)*(int*)((byte*)this.@base + 12);
-                return dmus_audiof;
+                return (DMUS_AUDIOF)(uint)*(int*)((byte*)this.@base + 12);
             }
             set
             {
@@ -179,8 +176,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 20);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 20);
             }
             set
             {
@@ -193,8 +189,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)this.@base;
-                return num;
+                return (uint)*(int*)this.@base;
             }
             set
             {
@@ -207,8 +202,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                DMUS_AUDIOP dmus_audiop = (DMUS_AUDIOP)(uint)*(int*)((byte*)this.@base + 8);
-                return dmus_audiop;
+                return (DMUS_AUDIOP)(uint)*(int*)((byte*)this.@base + 8);
             }
             set
             {
@@ -221,8 +215,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 16);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 16);
             }
             set
             {
@@ -261,8 +254,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                Guid guid = Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 24));
-                return guid;
+                return Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 24));
             }
         }
     }
@@ -290,8 +282,7 @@ namespace DirectMidi
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                bool flag = this.fMute != 0;
-                return flag;
+                return this.fMute != 0;
             }
             [param: MarshalAs(UnmanagedType.U1)]
             set
@@ -959,8 +950,7 @@ namespace DirectMidi
         public HR_DMUS AdviseTime(long rtBaseTime, long rtStreamTime, WaitHandle hEvent, ref uint pdwAdviseCookie)
         {
             IntPtr hEventRef = hEvent.Handle;
-            HR_DMUS hrdmus = this.AdviseTime(rtBaseTime, rtStreamTime, hEventRef, ref pdwAdviseCookie);
-            return hrdmus;
+            return this.AdviseTime(rtBaseTime, rtStreamTime, hEventRef, ref pdwAdviseCookie);
         }
 
         /// <summary>
@@ -970,8 +960,7 @@ namespace DirectMidi
         public HR_DMUS AdvisePeriodic(long rtStartTime, long rtPeriodTime, WaitHandle hSemaphore, ref uint pdwAdviseCookie)
         {
             IntPtr hSemaphoreRef = hSemaphore.Handle;
-            HR_DMUS hrdmus = this.AdvisePeriodic(rtStartTime, rtPeriodTime, hSemaphoreRef, ref pdwAdviseCookie);
-            return hrdmus;
+            return this.AdvisePeriodic(rtStartTime, rtPeriodTime, hSemaphoreRef, ref pdwAdviseCookie);
         }
 
         internal unsafe IReferenceClock(global::IReferenceClock* pRef, [MarshalAs(UnmanagedType.U1)] bool fAddRef)
@@ -1147,26 +1136,22 @@ namespace DirectMidi
     {
         public static int GainCents(double nVoltage, double nRefVoltage)
         {
-            int num = Module1.ConvertVoltageToCentibels(nVoltage, nRefVoltage);
-            return num;
+            return Module1.ConvertVoltageToCentibels(nVoltage, nRefVoltage);
         }
 
         public static int PercentUnits(double nPercent)
         {
-            int num = Module1.ConvertPercentToFixed(nPercent);
-            return num;
+            return Module1.ConvertPercentToFixed(nPercent);
         }
 
         public static int PitchCents(double nFrequency)
         {
-            int num = Module1.ConvertFrequencyToCents(nFrequency);
-            return num;
+            return Module1.ConvertFrequencyToCents(nFrequency);
         }
 
         public static int TimeCents(double nTime)
         {
-            int num = Module1.ConvertTimeToCents(nTime);
-            return num;
+            return Module1.ConvertTimeToCents(nTime);
         }
     }
 
@@ -1181,8 +1166,7 @@ namespace DirectMidi
         internal unsafe directmidi.INFOPORT* baseref()
         {
             this.checkbase();
-            directmidi.INFOPORT* pINFOPORTRef1 = this.@base;
-            return pINFOPORTRef1;
+            return this.@base;
         }
 
         protected unsafe void checkbase()
@@ -1267,8 +1251,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                string text = Module1.WideToString((char*)this.@base);
-                return text;
+                return Module1.WideToString((char*)this.@base);
             }
             set
             {
@@ -1283,8 +1266,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                DMUS_PC dmus_pc = (DMUS_PC)(uint)*(int*)((byte*)this.@base + 256);
-                return dmus_pc;
+                return (DMUS_PC)(uint)*(int*)((byte*)this.@base + 256);
             }
             set
             {
@@ -1297,8 +1279,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 260);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 260);
             }
             set
             {
@@ -1311,8 +1292,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 264);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 264);
             }
             set
             {
@@ -1325,8 +1305,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 268);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 268);
             }
             set
             {
@@ -1339,8 +1318,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 272);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 272);
             }
             set
             {
@@ -1353,8 +1331,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 276);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 276);
             }
             set
             {
@@ -1367,8 +1344,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 280);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 280);
             }
             set
             {
@@ -1381,8 +1357,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 284);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 284);
             }
             set
             {
@@ -1395,8 +1370,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 288);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 288);
             }
             set
             {
@@ -1409,8 +1383,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 292);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 292);
             }
             set
             {
@@ -1423,8 +1396,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                uint num = (uint)*(int*)((byte*)this.@base + 296);
-                return num;
+                return (uint)*(int*)((byte*)this.@base + 296);
             }
             set
             {
@@ -1440,8 +1412,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                Guid guid = Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 300));
-                return guid;
+                return Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 300));
             }
         }
     }
@@ -1453,8 +1424,7 @@ namespace DirectMidi
         internal unsafe directmidi.INSTRUMENTINFO* baseref()
         {
             this.checkbase();
-            directmidi.INSTRUMENTINFO* winstrumentinfoRef1 = this.@base;
-            return winstrumentinfoRef1;
+            return this.@base;
         }
 
         protected unsafe void checkbase()
