@@ -3507,7 +3507,7 @@ internal partial class Module1
 		int h;
 		if (!((nint)strValue != 0))
 		{
-			h = -2147024809;
+			h = E_INVALIDARG;
 		}
 		else
 		{
@@ -3535,7 +3535,7 @@ internal partial class Module1
 		int h;
 		if (wstrDestination == null || strSource == null || cchDestChar < 1)
 		{
-			h = -2147024809;
+			h = E_INVALIDARG;
 		}
 		else
 		{
@@ -3561,7 +3561,7 @@ internal partial class Module1
 		int h;
 		if (strDestination == null || wstrSource == null || cchDestChar < 1)
 		{
-			h = -2147024809;
+			h = E_INVALIDARG;
 		}
 		else
 		{
@@ -3587,7 +3587,7 @@ internal partial class Module1
 		int h;
 		if (strDestination == null || tstrSource == null || cchDestChar < 1)
 		{
-			h = -2147024809;
+			h = E_INVALIDARG;
 		}
 		else
 		{
@@ -3606,7 +3606,7 @@ internal partial class Module1
 		int h;
 		if (wstrDestination == null || tstrSource == null || cchDestChar < 1)
 		{
-			h = -2147024809;
+			h = E_INVALIDARG;
 		}
 		else
 		{
@@ -3624,7 +3624,7 @@ internal partial class Module1
 		int h;
 		if (tstrDestination == null || strSource == null || cchDestChar < 1)
 		{
-			h = -2147024809;
+			h = E_INVALIDARG;
 		}
 		else
 		{
@@ -3640,7 +3640,7 @@ internal partial class Module1
 		int h;
 		if (tstrDestination == null || wstrSource == null || cchDestChar < 1)
 		{
-			h = -2147024809;
+			h = E_INVALIDARG;
 		}
 		else
 		{

@@ -92,14 +92,14 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				return Module1.WideToString((char*)((sbyte*)@base + 0));
+				return Module1.WideToString((char*)@base);
 			}
 			set
 			{
 				checkbase();
 				// The capacity passed is in bytes: 2 × 260 = 520. That equals the gap between the
 				// name and the next field, so no write can reach dwPatchInCollection.
-				Module1.StringToWide((char*)((sbyte*)@base + 0), (uint)sizeof(char) * 260, value);
+				Module1.StringToWide((char*)@base, (uint)sizeof(char) * 260, value);
 			}
 		}
 
@@ -227,12 +227,12 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				return (DMUS_CLOCKTYPE)(*(int*)((sbyte*)@base + 0));
+				return (DMUS_CLOCKTYPE)(*(int*)@base);
 			}
 			set
 			{
 				checkbase();
-				*(int*)((sbyte*)@base + 0) = (int)value;
+				*(int*)@base = (int)value;
 			}
 		}
 
