@@ -86,12 +86,9 @@ namespace Branetor.Forms
         {
             get
             {
-                int value;
                 // Items run "-3" to "+3", so index 0 maps to -3 and index 3 to 0. With no
                 // selection, such as after typed text, there is no shift.
-                value = this.cmbOctaveShift.SelectedIndex < 0 ? 0 : this.cmbOctaveShift.SelectedIndex - 3;
-
-                return value;
+                return this.cmbOctaveShift.SelectedIndex < 0 ? 0 : this.cmbOctaveShift.SelectedIndex - 3;
             }
         }
 

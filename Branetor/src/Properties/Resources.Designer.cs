@@ -50,8 +50,7 @@ namespace Branetor.Properties
         {
             get
             {
-                object obj2 = ResourceManager.GetObject("about", resourceCulture);
-                return (Bitmap) obj2;
+                return (Bitmap) ResourceManager.GetObject("about", resourceCulture);
             }
         }
     }
