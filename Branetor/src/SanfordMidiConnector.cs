@@ -219,7 +219,7 @@ namespace Branetor
 
         public IConfigPanel GetConfigPanel()
         {
-            return (IConfigPanel)form;
+            return form;
         }
         #endregion
     }

@@ -2756,7 +2756,7 @@ internal partial class Module1
 	/// </summary>
 	internal static uint PackChannelMessage(byte Command, byte Channel, byte DataByte1, byte DataByte2)
 	{
-		var h = (uint)Command | (uint)Channel;
+		var h = Command | (uint)Channel;
 		h |= (uint)DataByte1 << 8;
 		h |= (uint)DataByte2 << 16;
 		return h;
@@ -2931,9 +2931,9 @@ internal partial class Module1
 	internal unsafe static void GetTuning(directmidi.CSampleInstrument* h, 
 		int* plAttenuation, short* psFineTune, ushort* pusUnityNote, uint* pfulOptions)
 	{
-		*(int*)plAttenuation = *(int*)((nint)h + 136);
-		*(short*)psFineTune = *(short*)((nint)h + 140);
-		*(ushort*)pusUnityNote = *(ushort*)((nint)h + 142);
+		*plAttenuation = *(int*)((nint)h + 136);
+		*psFineTune = *(short*)((nint)h + 140);
+		*pusUnityNote = *(ushort*)((nint)h + 142);
 		*(int*)pfulOptions = *(int*)((nint)h + 144);
 	}
 
@@ -4170,7 +4170,7 @@ internal partial class Module1
 		ValueType result;
 		if (StoredObjectHandle != null)
 		{
-			result = (ValueType)GCHandle.FromIntPtr(new IntPtr(StoredObjectHandle));
+			result = GCHandle.FromIntPtr(new IntPtr(StoredObjectHandle));
 		}
 		else
 		{

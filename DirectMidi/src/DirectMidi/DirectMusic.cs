@@ -20,7 +20,7 @@ namespace DirectMidi
 		{
 			if (@base != null)
 			{
-				Module1.delete((void*)@base);
+				Module1.delete(@base);
 				@base = null;
 			}
 		}
@@ -156,7 +156,7 @@ namespace DirectMidi
 		{
 			if (@base != null)
 			{
-				Module1.delete((void*)@base);
+				Module1.delete(@base);
 				@base = null;
 			}
 		}
@@ -475,7 +475,7 @@ namespace DirectMidi
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, IntPtr hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount)
 		{
-			return Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, (DMUS_AUDIOF)0u);
+			return Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, 0u);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, Control hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount, DMUS_AUDIOF dwFlags)
@@ -494,7 +494,7 @@ namespace DirectMidi
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, IntPtr hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount, DMUS_AUDIOF dwFlags)
 		{
-			return Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, dwFlags, (DMUS_AUDIOPARAMS)null);
+			return Initialize(DMusic, ppDirectSound, hWnd, dwDefaultPathType, dwPChannelCount, dwFlags, null);
 		}
 
 		public int Initialize(CDirectMusic DMusic, object ppDirectSound, Control hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount, DMUS_AUDIOF dwFlags, DMUS_AUDIOPARAMS pAudioParams)
@@ -516,7 +516,7 @@ namespace DirectMidi
 		/// </summary>
 		public int PlaySegment(C3DSegment Segment)
 		{
-			return PlaySegment(Segment, (DMUS_SEGF)0u);
+			return PlaySegment(Segment, 0u);
 		}
 
 		public int PlaySegment(C3DSegment Segment, DMUS_SEGF dwFlags)
@@ -526,7 +526,7 @@ namespace DirectMidi
 
 		public int PlaySegment(ISegment Segment, IAudioPath Path)
 		{
-			return PlaySegment(Segment, Path, (DMUS_SEGF)0u);
+			return PlaySegment(Segment, Path, 0u);
 		}
 
 		public int PlaySegment(ISegment Segment, IAudioPath Path, DMUS_SEGF dwFlags)
@@ -622,7 +622,7 @@ namespace DirectMidi
 
 		public int PlaySegment(ISegment Segment)
 		{
-			return PlaySegment(Segment, (DMUS_SEGF)0u);
+			return PlaySegment(Segment, 0u);
 		}
 
 		public int PlaySegment(ISegment Segment, DMUS_SEGF dwFlags)
