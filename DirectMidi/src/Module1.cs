@@ -951,11 +951,9 @@ internal partial class Module1
 
 	internal unsafe static void* DetachHandle(ATL.CHandle* h)
 	{
-		void* s;
 		var t = *(void**)h;
 		*(int*)h = 0;
-		s = t;
-		return s;
+		return t;
 	}
 
 	internal unsafe static ATL.CAtlReleaseManagedClassFactories* ReturnFactories(
@@ -979,12 +977,10 @@ internal partial class Module1
 
 	internal unsafe static HKEY__* DetachRegKey(ATL.CRegKey* h)
 	{
-		HKEY__* s;
 		var t = *(HKEY__**)h;
 		*(int*)h = 0;
 		*(int*)((nint)h + 4) = 0;
-		s = t;
-		return s;
+		return t;
 	}
 
 	internal unsafe static string WideToString(char* str)
@@ -997,14 +993,11 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static Guid ToSystemGuid(_GUID* guid)
 	{
-		Guid h;
-		var s = new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4), 
-			*(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8), 
-			*(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11), 
-			*(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14), 
+		return new Guid((uint)(*(int*)guid), *(ushort*)((nint)guid + 4),
+			*(ushort*)((nint)guid + 6), *(byte*)((nint)guid + 8),
+			*(byte*)((nint)guid + 9), *(byte*)((nint)guid + 10), *(byte*)((nint)guid + 11),
+			*(byte*)((nint)guid + 12), *(byte*)((nint)guid + 13), *(byte*)((nint)guid + 14),
 			*(byte*)((nint)guid + 15));
-		h = s;
-		return h;
 	}
 
 	/// <summary>
@@ -1315,12 +1308,10 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static ReceiverHandle* SetGcHandleTarget(ReceiverHandle* h, DirectMidi.CReceiver t)
 	{
-		ReceiverHandle* s;
 		var x = new IntPtr(*(int*)h);
 		var y = (GCHandle)x;
 		y.Target = t;
-		s = h;
-		return s;
+		return h;
 	}
 
 	/// <summary>
@@ -1580,11 +1571,9 @@ internal partial class Module1
 
 	internal unsafe static DirectMidi.CDirectMusicTool GetToolFromHandle(ToolHandle* h)
 	{
-		DirectMidi.CDirectMusicTool s;
 		var t = new IntPtr(*(int*)h);
 		var x = (GCHandle)t;
-		s = (DirectMidi.CDirectMusicTool)x.Target;
-		return s;
+		return (DirectMidi.CDirectMusicTool)x.Target;
 	}
 
 	internal unsafe static void ReleaseToolHandle(DirectMidi.ToolWrapperHolder* h)
@@ -1622,12 +1611,10 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static ToolHandle* SetToolHandleTarget(ToolHandle* h, DirectMidi.CDirectMusicTool t)
 	{
-		ToolHandle* s;
 		var x = new IntPtr(*(int*)h);
 		var y = (GCHandle)x;
 		y.Target = t;
-		s = h;
-		return s;
+		return h;
 	}
 
 	/// <summary>
@@ -1649,11 +1636,9 @@ internal partial class Module1
 
 	internal unsafe static DirectMidi.CReceiver GetReceiverFromHandle(ReceiverHandle* h)
 	{
-		DirectMidi.CReceiver s;
 		var t = new IntPtr(*(int*)h);
 		var x = (GCHandle)t;
-		s = (DirectMidi.CReceiver)x.Target;
-		return s;
+		return (DirectMidi.CReceiver)x.Target;
 	}
 
 	internal unsafe static directmidi.C3DBuffer* InitBuffer3D(directmidi.C3DBuffer* h)
@@ -2125,9 +2110,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static uint UShortVectorSize(std.UShortVector* h)
 	{
-		var s = 
-			(uint)(*(int*)((nint)h + 12) - *(int*)((nint)h + 8) >> 1);
-		return s;
+		return (uint)(*(int*)((nint)h + 12) - *(int*)((nint)h + 8) >> 1);
 	}
 
 	/// <summary>
@@ -2452,9 +2435,7 @@ internal partial class Module1
 
 	internal unsafe static std._Scalar_ptr_iterator_tag PointerIteratorTag(ushort** h, ushort** s)
 	{
-		std._Scalar_ptr_iterator_tag t, x = default;
-		t = x;
-		return t;
+		return default;
 	}
 
 	internal unsafe static void DestroyUShortRange(ushort* _First, ushort* _Last, std.UShortAllocator* _Al, 
@@ -2520,9 +2501,7 @@ internal partial class Module1
 	internal unsafe static std._Scalar_ptr_iterator_tag ScalarPointerTag(std.UShortVectorIterator* h, 
 		ushort** __formal)
 	{
-		std._Scalar_ptr_iterator_tag t, x = default;
-		t = x;
-		return t;
+		return default;
 	}
 
 	/// <summary>
@@ -2593,10 +2572,8 @@ internal partial class Module1
 
 	internal unsafe static ushort* UncheckedIteratorBase(ushort** _It)
 	{
-		ushort* h;
 		std._Unchanged_checked_iterator_base_type_tag s = default;
-		h = UncheckedIteratorBase(_It, s);
-		return h;
+		return UncheckedIteratorBase(_It, s);
 	}
 
 	/// <summary>
@@ -2909,9 +2886,7 @@ internal partial class Module1
 
 	internal unsafe static uint GetPatch(directmidi.CSampleInstrument* h)
 	{
-		var s = 
-			(uint)(*(int*)((nint)h + 116));
-		return s;
+		return (uint)(*(int*)((nint)h + 116));
 	}
 
 	internal unsafe static void SetLoop(directmidi.CSampleInstrument* h, int bLoop)
@@ -3375,9 +3350,8 @@ internal partial class Module1
 	/// </summary>
 	internal static int ConvertFrequencyToCents(double nFrequency)
 	{
-		var h = (int)((Log(nFrequency / 440.0) / Log(2.0) 
+		return (int)((Log(nFrequency / 440.0) / Log(2.0)
 			* 1200.0 + 6900.0) * 65536.0);
-		return h;
 	}
 
 	/// <summary>
@@ -3723,9 +3697,8 @@ internal partial class Module1
 	internal unsafe static int DXUtil_ConvertAnsiStringToWideCb(char* wstrDestination, 
 		sbyte* strSource, int cbDestChar)
 	{
-		var h = DXUtil_ConvertAnsiStringToWideCch(wstrDestination, strSource, 
+		return DXUtil_ConvertAnsiStringToWideCch(wstrDestination, strSource,
 			(int)((uint)cbDestChar / 2u));
-		return h;
 	}
 
 	/// <summary>
@@ -3734,57 +3707,50 @@ internal partial class Module1
 	internal unsafe static int DXUtil_ConvertWideStringToAnsiCb(sbyte* strDestination, 
 		char* wstrSource, int cbDestChar)
 	{
-		var h = DXUtil_ConvertWideStringToAnsiCch(strDestination, wstrSource, 
+		return DXUtil_ConvertWideStringToAnsiCch(strDestination, wstrSource,
 			cbDestChar);
-		return h;
 	}
 
 	internal unsafe static int DXUtil_ConvertGenericStringToAnsiCb(sbyte* strDestination, 
 		char* tstrSource, int cbDestChar)
 	{
-		var h = DXUtil_ConvertGenericStringToAnsiCch(strDestination, tstrSource, 
+		return DXUtil_ConvertGenericStringToAnsiCch(strDestination, tstrSource,
 			cbDestChar);
-		return h;
 	}
 
 	internal unsafe static int DXUtil_ConvertGenericStringToWideCb(char* wstrDestination, 
 		char* tstrSource, int cbDestChar)
 	{
-		var h = DXUtil_ConvertGenericStringToWideCch(wstrDestination, tstrSource, 
+		return DXUtil_ConvertGenericStringToWideCch(wstrDestination, tstrSource,
 			(int)((uint)cbDestChar / 2u));
-		return h;
 	}
 
 	internal unsafe static int DXUtil_ConvertAnsiStringToGenericCb(char* tstrDestination, 
 		sbyte* strSource, int cbDestChar)
 	{
-		var h = DXUtil_ConvertAnsiStringToGenericCch(tstrDestination, strSource, 
+		return DXUtil_ConvertAnsiStringToGenericCch(tstrDestination, strSource,
 			(int)((uint)cbDestChar / 2u));
-		return h;
 	}
 
 	internal unsafe static int DXUtil_ConvertWideStringToGenericCb(char* tstrDestination, 
 		char* wstrSource, int cbDestChar)
 	{
-		var h = DXUtil_ConvertWideStringToGenericCch(tstrDestination, wstrSource, 
+		return DXUtil_ConvertWideStringToGenericCch(tstrDestination, wstrSource,
 			(int)((uint)cbDestChar / 2u));
-		return h;
 	}
 
 	internal unsafe static int DXUtil_ReadStringRegKeyCb(HKEY__* hKey, char* strRegName, 
 		char* strDest, uint cbDest, char* strDefault)
 	{
-		var h = DXUtil_ReadStringRegKeyCch(hKey, strRegName, strDest, cbDest / 2u, 
+		return DXUtil_ReadStringRegKeyCch(hKey, strRegName, strDest, cbDest / 2u,
 			strDefault);
-		return h;
 	}
 
 	internal unsafe static int DXUtil_ConvertGUIDToStringCb(_GUID* pGuidSrc, char* strDest, 
 		int cbDestChar)
 	{
-		var h = DXUtil_ConvertGUIDToStringCch(pGuidSrc, strDest, 
+		return DXUtil_ConvertGUIDToStringCch(pGuidSrc, strDest,
 			(int)((uint)cbDestChar / 2u));
-		return h;
 	}
 
 	internal unsafe static int DXUtil_GetDXSDKMediaPathCb(char* szDest, int cbDest)
@@ -4151,14 +4117,12 @@ internal partial class Module1
 	[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
 	internal unsafe static int FilterUnhandledException(_EXCEPTION_POINTERS* pExPtrs)
 	{
-		int result;
 		EHExceptionRecord* ptr = *(EHExceptionRecord**)pExPtrs;
 		if (*(int*)ptr == -529697949)
 		{
 			terminate();
 		}
-		result = 0;
-		return result;
+		return 0;
 	}
 
 	/// <summary>
@@ -4409,7 +4373,6 @@ internal partial class Module1
 		var flag = true;
 		Debug.Assert(AppDomain.CurrentDomain.IsDefaultAppDomain(), "This function must be called in the default domain");
 		var result = 0;
-		int result2;
 		if (InitLockAndAcquire() == flag)
 		{
 			var intPtr = Marshal.AllocHGlobal(128);
@@ -4419,8 +4382,7 @@ internal partial class Module1
 			AtExitListSize = 32u;
 			result = 1;
 		}
-		result2 = result;
-		return result2;
+		return result;
 	}
 
 	/// <summary>
@@ -4431,7 +4393,6 @@ internal partial class Module1
 	internal unsafe static int _initatexit_app_domain()
 	{
 		var flag = true;
-		int result;
 		if (InitLockAndAcquire() == flag)
 		{
 			var intPtr = Marshal.AllocHGlobal(128);
@@ -4439,8 +4400,7 @@ internal partial class Module1
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}
-		result = 1;
-		return result;
+		return 1;
 	}
 
 	[DebuggerStepThrough]
