@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	private const int S_OK = 0;
 	private const int S_FALSE = 1;
@@ -226,7 +226,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int DlsLoaderLoad(directmidi.CDLSLoader* h, string fileName, directmidi.CCollection* collection)
 	{
-		string path = fileName ?? Path.Combine(Path.GetDirectoryName(typeof(Module1).Assembly.Location), "default.dls");
+		string path = fileName ?? Path.Combine(Path.GetDirectoryName(typeof(NativeMethods).Assembly.Location), "default.dls");
 		List<Instrument> instruments;
 		try
 		{

@@ -6,7 +6,7 @@ namespace ATL;
 
 /// <summary>
 /// The native ATL types of the mixed assembly: opaque blocks whose sizes cover the offsets the
-/// native helpers in Module1 read (32-bit layout).
+/// native helpers in NativeMethods read (32-bit layout).
 /// </summary>
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 16)]
 public struct CComVariant {}

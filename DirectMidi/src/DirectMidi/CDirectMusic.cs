@@ -51,7 +51,7 @@ public class DirectMusicOwner : DirectMusicBase, IDisposable
 			directmidi.CDirectMusic* music = @base;
 			if (music != null)
 			{
-				Module1.DeleteDirectMusic(music, 1u);
+				NativeMethods.DeleteDirectMusic(music, 1u);
 			}
 			@base = null;
 		}

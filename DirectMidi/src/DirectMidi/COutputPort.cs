@@ -57,7 +57,7 @@ public class OutputPortOwner : OutputPortBase, IDisposable
 			directmidi.COutputPort* port = @base;
 			if (port != null)
 			{
-				Module1.DeleteOutputPort(port, 1u);
+				NativeMethods.DeleteOutputPort(port, 1u);
 			}
 			@base = null;
 		}

@@ -56,7 +56,7 @@ public class SampleInstrumentOwner : SampleInstrumentBase, IDisposable
 			directmidi.CSampleInstrument* instrument = @base;
 			if (instrument != null)
 			{
-				Module1.DeleteSampleInstrument(instrument, 1u);
+				NativeMethods.DeleteSampleInstrument(instrument, 1u);
 			}
 			@base = null;
 		}

@@ -41,7 +41,7 @@ public class DMUS_LYRIC_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			return Module1.WideToString((char*)((nint)@base + 56));
+			return NativeMethods.WideToString((char*)((nint)@base + 56));
 		}
 	}
 }

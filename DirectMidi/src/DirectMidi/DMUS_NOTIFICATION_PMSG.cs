@@ -42,7 +42,7 @@ public class DMUS_NOTIFICATION_PMSG : DMUS_PMSG
 		get
 		{
 			checkbase();
-			return Module1.ToSystemGuid((_GUID*)((nint)@base + 56));
+			return NativeMethods.ToSystemGuid((_GUID*)((nint)@base + 56));
 		}
 	}
 

@@ -20,7 +20,7 @@ namespace DirectMidi
 		{
 			if (@base != null)
 			{
-				Module1.delete(@base);
+				NativeMethods.delete(@base);
 				@base = null;
 			}
 		}
@@ -65,7 +65,7 @@ namespace DirectMidi
 			bool succeeded = false;
 			try
 			{
-				directmidi.INSTRUMENTINFO* block = (directmidi.INSTRUMENTINFO*)Module1.@new(524u);
+				directmidi.INSTRUMENTINFO* block = (directmidi.INSTRUMENTINFO*)NativeMethods.@new(524u);
 				@base = block;
 				succeeded = true;
 			}
@@ -92,14 +92,14 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				return Module1.WideToString((char*)@base);
+				return NativeMethods.WideToString((char*)@base);
 			}
 			set
 			{
 				checkbase();
 				// The capacity passed is in bytes: 2 × 260 = 520. That equals the gap between the
 				// name and the next field, so no write can reach dwPatchInCollection.
-				Module1.StringToWide((char*)@base, (uint)sizeof(char) * 260, value);
+				NativeMethods.StringToWide((char*)@base, (uint)sizeof(char) * 260, value);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace DirectMidi
 		{
 			if (@base != null)
 			{
-				Module1.delete(@base);
+				NativeMethods.delete(@base);
 				@base = null;
 			}
 		}
@@ -200,7 +200,7 @@ namespace DirectMidi
 			bool succeeded = false;
 			try
 			{
-				directmidi.CLOCKINFO* block = (directmidi.CLOCKINFO*)Module1.@new(280u);
+				directmidi.CLOCKINFO* block = (directmidi.CLOCKINFO*)NativeMethods.@new(280u);
 				@base = block;
 				succeeded = true;
 			}
@@ -245,7 +245,7 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				return Module1.ToSystemGuid((_GUID*)((sbyte*)@base + 4));
+				return NativeMethods.ToSystemGuid((_GUID*)((sbyte*)@base + 4));
 			}
 		}
 
@@ -254,14 +254,14 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				return Module1.WideToString((char*)((sbyte*)@base + 20));
+				return NativeMethods.WideToString((char*)((sbyte*)@base + 20));
 			}
 			set
 			{
 				checkbase();
 				// The capacity is 2 × 128 = 256 bytes, which is exactly the span from offset 20 up
 				// to dwFlags at 276.
-				Module1.StringToWide((char*)((sbyte*)@base + 20), (uint)sizeof(char) * 128, value);
+				NativeMethods.StringToWide((char*)((sbyte*)@base + 20), (uint)sizeof(char) * 128, value);
 			}
 		}
 
@@ -314,7 +314,7 @@ namespace DirectMidi
 			: base(string.Format("Error string: {0}\nError description: {1}", SafeErrorToString(ex), SafeGetErrorDescription(ex)))
 		{
 			m_hrCode = *(int*)((sbyte*)ex + 1536);
-			m_strMethod = Module1.WideToString((char*)((sbyte*)ex + 1540));
+			m_strMethod = NativeMethods.WideToString((char*)((sbyte*)ex + 1540));
 			m_nLine = *(int*)((sbyte*)ex + 1796);
 			// Both strings are cached here, so ErrorToString and GetErrorDescription never touch
 			// native memory again.
@@ -404,7 +404,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeleteAudioPathPerformance(instance, 1u);
+					result = NativeMethods.DeleteAudioPathPerformance(instance, 1u);
 				}
 				else
 				{
@@ -592,7 +592,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeletePortPerformance(instance, 1u);
+					result = NativeMethods.DeletePortPerformance(instance, 1u);
 				}
 				else
 				{
@@ -722,7 +722,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeleteAudioPath(instance, 1u);
+					result = NativeMethods.DeleteAudioPath(instance, 1u);
 				}
 				else
 				{
@@ -795,7 +795,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.Delete3DBuffer(instance, 1u);
+					result = NativeMethods.Delete3DBuffer(instance, 1u);
 				}
 				else
 				{
@@ -926,7 +926,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.Delete3DListener(instance, 1u);
+					result = NativeMethods.Delete3DListener(instance, 1u);
 				}
 				else
 				{
@@ -1064,7 +1064,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeleteSegment(instance, 1u);
+					result = NativeMethods.DeleteSegment(instance, 1u);
 				}
 				else
 				{
@@ -1136,7 +1136,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.Delete3DSegment(instance, 1u);
+					result = NativeMethods.Delete3DSegment(instance, 1u);
 				}
 				else
 				{
@@ -1358,7 +1358,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeleteInstrument(instance, 1u);
+					result = NativeMethods.DeleteInstrument(instance, 1u);
 				}
 				else
 				{
@@ -1435,13 +1435,13 @@ namespace DirectMidi
 			get
 			{
 				checkbase();
-				return Module1.WideToString((char*)((sbyte*)@base + 28));
+				return NativeMethods.WideToString((char*)((sbyte*)@base + 28));
 			}
 			set
 			{
 				checkbase();
 				// The capacity is 2 × 260 = 520 bytes, which bounds the write at the name field.
-				Module1.StringToWide((char*)((sbyte*)@base + 28), (uint)sizeof(char) * 260, value);
+				NativeMethods.StringToWide((char*)((sbyte*)@base + 28), (uint)sizeof(char) * 260, value);
 			}
 		}
 	}
@@ -1493,7 +1493,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeleteCollection(instance, 1u);
+					result = NativeMethods.DeleteCollection(instance, 1u);
 				}
 				else
 				{
@@ -1573,7 +1573,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeleteDlsLoader(instance, 1u);
+					result = NativeMethods.DeleteDlsLoader(instance, 1u);
 				}
 				else
 				{
@@ -1668,7 +1668,7 @@ namespace DirectMidi
 				void* result;
 				if (instance != null)
 				{
-					result = Module1.DeleteReceiverWrapper(instance, 1u);
+					result = NativeMethods.DeleteReceiverWrapper(instance, 1u);
 				}
 				else
 				{

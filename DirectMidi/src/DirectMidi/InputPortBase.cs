@@ -46,7 +46,7 @@ public class InputPortOwner : InputPortBase, IDisposable
 			directmidi.CInputPort* port = @base;
 			if (port != null)
 			{
-				Module1.DeleteInputPort(port, 1u);
+				NativeMethods.DeleteInputPort(port, 1u);
 			}
 			@base = null;
 		}

@@ -12,7 +12,7 @@ public partial class DisposableWavesReverb
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -20,7 +20,7 @@ public partial class DisposableWavesReverb
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -33,7 +33,7 @@ public partial class DisposableGargle
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -41,7 +41,7 @@ public partial class DisposableGargle
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -54,7 +54,7 @@ public partial class DisposableChorus
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -62,7 +62,7 @@ public partial class DisposableChorus
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -75,7 +75,7 @@ public partial class DisposableFlanger
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -83,7 +83,7 @@ public partial class DisposableFlanger
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -96,7 +96,7 @@ public partial class DisposableEcho
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -104,7 +104,7 @@ public partial class DisposableEcho
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -117,7 +117,7 @@ public partial class DisposableDistortion
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -125,7 +125,7 @@ public partial class DisposableDistortion
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -138,7 +138,7 @@ public partial class DisposableCompressor
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -146,7 +146,7 @@ public partial class DisposableCompressor
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -159,7 +159,7 @@ public partial class DisposableParamEq
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -167,7 +167,7 @@ public partial class DisposableParamEq
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -180,7 +180,7 @@ public partial class DisposableI3DL2Reverb
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -188,7 +188,7 @@ public partial class DisposableI3DL2Reverb
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -201,7 +201,7 @@ public partial class DisposableReferenceClock
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -209,7 +209,7 @@ public partial class DisposableReferenceClock
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -222,7 +222,7 @@ public partial class DisposableSegment
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -230,7 +230,7 @@ public partial class DisposableSegment
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -243,7 +243,7 @@ public partial class DisposablePort
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -251,7 +251,7 @@ public partial class DisposablePort
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -264,7 +264,7 @@ public partial class DisposablePerformance
 		@base = pRef;
 		if (fAddRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)pRef);
+			NativeMethods.AddRefInterface((global::IUnknown*)pRef);
 		}
 	}
 
@@ -272,7 +272,7 @@ public partial class DisposablePerformance
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -285,7 +285,7 @@ public partial class GraphOwner
 		@base = @ref;
 		if (addRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)@ref);
+			NativeMethods.AddRefInterface((global::IUnknown*)@ref);
 		}
 	}
 
@@ -293,7 +293,7 @@ public partial class GraphOwner
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}
@@ -306,7 +306,7 @@ public partial class ToolOwner
 		@base = @ref;
 		if (addRef)
 		{
-			Module1.AddRefInterface((global::IUnknown*)@ref);
+			NativeMethods.AddRefInterface((global::IUnknown*)@ref);
 		}
 	}
 
@@ -314,7 +314,7 @@ public partial class ToolOwner
 	{
 		if (@base != null)
 		{
-			Module1.ReleaseInterface((global::IUnknown*)@base);
+			NativeMethods.ReleaseInterface((global::IUnknown*)@base);
 			@base = null;
 		}
 	}

@@ -72,7 +72,7 @@ namespace DirectMidi
         {
             if (this.@base != null)
             {
-                Module1.delete(this.@base);
+                NativeMethods.delete(this.@base);
                 this.@base = null;
             }
         }
@@ -118,7 +118,7 @@ namespace DirectMidi
             {
                 // The 40 bytes must match the native struct; every field offset below (up to the
                 // 16-byte GUID at 24) assumes this layout.
-                _DMUS_AUDIOPARAMS* pDMUS_AUDIOPARAMSPtr1 = (_DMUS_AUDIOPARAMS*)Module1.@new(40);
+                _DMUS_AUDIOPARAMS* pDMUS_AUDIOPARAMSPtr1 = (_DMUS_AUDIOPARAMS*)NativeMethods.@new(40);
                 this.@base = pDMUS_AUDIOPARAMSPtr1;
                 fSuccess = true;
             }
@@ -254,7 +254,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                return Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 24));
+                return NativeMethods.ToSystemGuid((_GUID*)((byte*)this.@base + 24));
             }
         }
     }
@@ -1136,22 +1136,22 @@ namespace DirectMidi
     {
         public static int GainCents(double nVoltage, double nRefVoltage)
         {
-            return Module1.ConvertVoltageToCentibels(nVoltage, nRefVoltage);
+            return NativeMethods.ConvertVoltageToCentibels(nVoltage, nRefVoltage);
         }
 
         public static int PercentUnits(double nPercent)
         {
-            return Module1.ConvertPercentToFixed(nPercent);
+            return NativeMethods.ConvertPercentToFixed(nPercent);
         }
 
         public static int PitchCents(double nFrequency)
         {
-            return Module1.ConvertFrequencyToCents(nFrequency);
+            return NativeMethods.ConvertFrequencyToCents(nFrequency);
         }
 
         public static int TimeCents(double nTime)
         {
-            return Module1.ConvertTimeToCents(nTime);
+            return NativeMethods.ConvertTimeToCents(nTime);
         }
     }
 
@@ -1189,7 +1189,7 @@ namespace DirectMidi
         {
             if (this.@base != null)
             {
-                Module1.delete(this.@base);
+                NativeMethods.delete(this.@base);
                 this.@base = null;
             }
         }
@@ -1226,7 +1226,7 @@ namespace DirectMidi
             {
                 // The size of 316 covers a 256-byte description buffer, ten 4-byte fields from 256
                 // to 295, a 4-byte field at 296, and a 16-byte GUID at 300.
-                directmidi.INFOPORT* pINFOPORTPtr1 = (directmidi.INFOPORT*)Module1.@new(316);
+                directmidi.INFOPORT* pINFOPORTPtr1 = (directmidi.INFOPORT*)NativeMethods.@new(316);
                 this.@base = pINFOPORTPtr1;
                 fSuccess = true;
             }
@@ -1251,14 +1251,14 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                return Module1.WideToString((char*)this.@base);
+                return NativeMethods.WideToString((char*)this.@base);
             }
             set
             {
                 this.checkbase();
                 // The length limit of 256 passed here is the size of the description buffer, which
                 // keeps the write from running into dwFlags at offset 256.
-                Module1.StringToWide((char*)this.@base, 256, value);
+                NativeMethods.StringToWide((char*)this.@base, 256, value);
             }
         }
         public unsafe DMUS_PC dwFlags
@@ -1412,7 +1412,7 @@ namespace DirectMidi
             get
             {
                 this.checkbase();
-                return Module1.ToSystemGuid((_GUID*)((byte*)this.@base + 300));
+                return NativeMethods.ToSystemGuid((_GUID*)((byte*)this.@base + 300));
             }
         }
     }

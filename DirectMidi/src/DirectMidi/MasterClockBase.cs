@@ -44,7 +44,7 @@ public class MasterClockOwner : MasterClockBase, IDisposable
 			directmidi.CMasterClock* clock = @base;
 			if (clock != null)
 			{
-				Module1.DeleteMasterClock(clock, 1u);
+				NativeMethods.DeleteMasterClock(clock, 1u);
 			}
 			@base = null;
 		}

@@ -190,7 +190,7 @@ public enum DS3D_APPLY : uint
 }
 
 /// <summary>
-/// The parameter types GetParam and SetParam accept; Module1.GetParamType pairs each with the
+/// The parameter types GetParam and SetParam accept; NativeMethods.GetParamType pairs each with the
 /// structure it carries.
 /// </summary>
 public static class ParamGUID

@@ -27,12 +27,12 @@ public class DirectMusicCore : DirectMusicOwner
 {
 	public unsafe DirectMusicCore()
 	{
-		@base = Module1.InitDirectMusic((directmidi.CDirectMusic*)Module1.@new(16u));
+		@base = NativeMethods.InitDirectMusic((directmidi.CDirectMusic*)NativeMethods.@new(16u));
 	}
 
 	public unsafe int Initialize(IntPtr hWnd, object pDirectSound)
 	{
-		return Module1.Checked(Module1.DirectMusicInitialize(baseref(), hWnd, pDirectSound), "CDirectMusic::Initialize");
+		return NativeMethods.Checked(NativeMethods.DirectMusicInitialize(baseref(), hWnd, pDirectSound), "CDirectMusic::Initialize");
 	}
 }
 
@@ -43,12 +43,12 @@ public class OutputPortRoot : OutputPortOwner
 {
 	public unsafe OutputPortRoot()
 	{
-		@base = (directmidi.COutputPort*)Module1.InitMidiPort((directmidi.CMidiPort*)Module1.@new(64u), 1u);
+		@base = (directmidi.COutputPort*)NativeMethods.InitMidiPort((directmidi.CMidiPort*)NativeMethods.@new(64u), 1u);
 	}
 
 	public unsafe int Initialize(CDirectMusic DMusic)
 	{
-		return Module1.Checked(Module1.PortInitialize((directmidi.CMidiPort*)baseref(), DMusic.baseref()), "COutputPort::Initialize");
+		return NativeMethods.Checked(NativeMethods.PortInitialize((directmidi.CMidiPort*)baseref(), DMusic.baseref()), "COutputPort::Initialize");
 	}
 
 	/// <summary>
@@ -57,47 +57,47 @@ public class OutputPortRoot : OutputPortOwner
 	public unsafe uint GetPortInfo(uint dwNumPort, ref INFOPORT lpInfoPort)
 	{
 		lpInfoPort = new INFOPORT();
-		return (uint)Module1.Checked(Module1.PortGetInfo((directmidi.CMidiPort*)baseref(), dwNumPort, lpInfoPort.baseref()), "COutputPort::GetPortInfo");
+		return (uint)NativeMethods.Checked(NativeMethods.PortGetInfo((directmidi.CMidiPort*)baseref(), dwNumPort, lpInfoPort.baseref()), "COutputPort::GetPortInfo");
 	}
 
 	public unsafe int ActivatePort(INFOPORT InfoPort, uint dwSysExSize)
 	{
-		return Module1.Checked(Module1.PortActivate((directmidi.CMidiPort*)baseref(), InfoPort.baseref(), dwSysExSize), "COutputPort::ActivatePort");
+		return NativeMethods.Checked(NativeMethods.PortActivate((directmidi.CMidiPort*)baseref(), InfoPort.baseref(), dwSysExSize), "COutputPort::ActivatePort");
 	}
 
 	public unsafe int ActivatePortFromInterface(IDirectMusicPort pPort, uint dwSysExSize)
 	{
-		return Module1.Checked(Module1.PortActivateFromInterface((directmidi.CMidiPort*)baseref(), pPort.baseref(), dwSysExSize), "COutputPort::ActivatePortFromInterface");
+		return NativeMethods.Checked(NativeMethods.PortActivateFromInterface((directmidi.CMidiPort*)baseref(), pPort.baseref(), dwSysExSize), "COutputPort::ActivatePortFromInterface");
 	}
 
 	public unsafe void SetPortParams(uint dwVoices, uint dwAudioChannels, uint dwChannelGroups, SET dwEffectFlags, uint dwSampleRate)
 	{
-		Module1.SetOutputPortCaps(baseref(), dwVoices, dwAudioChannels, dwChannelGroups, (uint)dwEffectFlags, dwSampleRate);
+		NativeMethods.SetOutputPortCaps(baseref(), dwVoices, dwAudioChannels, dwChannelGroups, (uint)dwEffectFlags, dwSampleRate);
 	}
 
 	public unsafe int DownloadInstrument(CInstrument Instrument)
 	{
-		return Module1.Checked(Module1.OutputPortDownload(baseref(), Instrument.baseref()), "COutputPort::DownloadInstrument");
+		return NativeMethods.Checked(NativeMethods.OutputPortDownload(baseref(), Instrument.baseref()), "COutputPort::DownloadInstrument");
 	}
 
 	public unsafe int UnloadInstrument(CInstrument Instrument)
 	{
-		return Module1.Checked(Module1.OutputPortUnload(baseref(), Instrument.baseref()), "COutputPort::UnloadInstrument");
+		return NativeMethods.Checked(NativeMethods.OutputPortUnload(baseref(), Instrument.baseref()), "COutputPort::UnloadInstrument");
 	}
 
 	public unsafe int SendMidiMsg(uint dwMsg, uint dwChannelGroup)
 	{
-		return Module1.Checked(Module1.OutputPortSend(baseref(), dwMsg, dwChannelGroup), "COutputPort::SendMidiMsg");
+		return NativeMethods.Checked(NativeMethods.OutputPortSend(baseref(), dwMsg, dwChannelGroup), "COutputPort::SendMidiMsg");
 	}
 
 	public static uint EncodeMidiMsg(MidiMessage Command, byte Channel, byte DataByte1, byte DataByte2)
 	{
-		return Module1.PackChannelMessage((byte)Command, Channel, DataByte1, DataByte2);
+		return NativeMethods.PackChannelMessage((byte)Command, Channel, DataByte1, DataByte2);
 	}
 
 	public unsafe int ReleasePort()
 	{
-		return Module1.Checked(Module1.PortRelease((directmidi.CMidiPort*)baseref()), "COutputPort::ReleasePort");
+		return NativeMethods.Checked(NativeMethods.PortRelease((directmidi.CMidiPort*)baseref()), "COutputPort::ReleasePort");
 	}
 }
 
@@ -105,19 +105,19 @@ public class InputPortRoot : InputPortOwner
 {
 	public unsafe InputPortRoot()
 	{
-		@base = (directmidi.CInputPort*)Module1.InitMidiPort((directmidi.CMidiPort*)Module1.@new(64u), 0u);
+		@base = (directmidi.CInputPort*)NativeMethods.InitMidiPort((directmidi.CMidiPort*)NativeMethods.@new(64u), 0u);
 	}
 
 	public unsafe int ActivatePort(INFOPORT InfoPort, uint dwSysExSize)
 	{
 		checkbase();
-		return Module1.Checked(Module1.PortActivate((directmidi.CMidiPort*)@base, InfoPort.baseref(), dwSysExSize), "CInputPort::ActivatePort");
+		return NativeMethods.Checked(NativeMethods.PortActivate((directmidi.CMidiPort*)@base, InfoPort.baseref(), dwSysExSize), "CInputPort::ActivatePort");
 	}
 
 	public unsafe int ActivatePortFromInterface(IDirectMusicPort pPort, uint dwSysExSize)
 	{
 		checkbase();
-		return Module1.Checked(Module1.PortActivateFromInterface((directmidi.CMidiPort*)@base, pPort.baseref(), dwSysExSize), "CInputPort::ActivatePortFromInterface");
+		return NativeMethods.Checked(NativeMethods.PortActivateFromInterface((directmidi.CMidiPort*)@base, pPort.baseref(), dwSysExSize), "CInputPort::ActivatePortFromInterface");
 	}
 
 	/// <summary>
@@ -126,7 +126,7 @@ public class InputPortRoot : InputPortOwner
 	public unsafe int ReleasePort()
 	{
 		checkbase();
-		return Module1.Checked(Module1.PortRelease((directmidi.CMidiPort*)@base), "CInputPort::ReleasePort");
+		return NativeMethods.Checked(NativeMethods.PortRelease((directmidi.CMidiPort*)@base), "CInputPort::ReleasePort");
 	}
 }
 
@@ -134,7 +134,7 @@ public class MasterClockRoot : MasterClockOwner
 {
 	public unsafe MasterClockRoot()
 	{
-		@base = Module1.InitMasterClock((directmidi.CMasterClock*)Module1.@new(8u));
+		@base = NativeMethods.InitMasterClock((directmidi.CMasterClock*)NativeMethods.@new(8u));
 	}
 }
 
@@ -142,7 +142,7 @@ public class SampleInstrumentRoot : SampleInstrumentOwner
 {
 	public unsafe SampleInstrumentRoot()
 	{
-		@base = Module1.InitSampleInstrument((directmidi.CSampleInstrument*)Module1.@new(672u));
+		@base = NativeMethods.InitSampleInstrument((directmidi.CSampleInstrument*)NativeMethods.@new(672u));
 	}
 }
 
@@ -150,7 +150,7 @@ public class InstrumentBase : InstrumentMemoryBlock
 {
 	public unsafe InstrumentBase()
 	{
-		@base = Module1.InitInstrument((directmidi.CInstrument*)Module1.@new(548u));
+		@base = NativeMethods.InitInstrument((directmidi.CInstrument*)NativeMethods.@new(548u));
 	}
 
 	/// <summary>
@@ -158,12 +158,12 @@ public class InstrumentBase : InstrumentMemoryBlock
 	/// </summary>
 	public unsafe void SetPatch(uint dwPatch)
 	{
-		Module1.SetInstrumentPatch(baseref(), dwPatch);
+		NativeMethods.SetInstrumentPatch(baseref(), dwPatch);
 	}
 
 	public unsafe void SetNoteRange(uint dwLowNote, uint dwHighNote)
 	{
-		Module1.SetNoteRange(baseref(), dwLowNote, dwHighNote);
+		NativeMethods.SetNoteRange(baseref(), dwLowNote, dwHighNote);
 	}
 }
 
@@ -171,7 +171,7 @@ public class CollectionWrapperBase : CollectionMemoryBlock
 {
 	public unsafe CollectionWrapperBase()
 	{
-		@base = Module1.InitCollection((directmidi.CCollection*)Module1.@new(8u));
+		@base = NativeMethods.InitCollection((directmidi.CCollection*)NativeMethods.@new(8u));
 	}
 
 	/// <summary>
@@ -180,13 +180,13 @@ public class CollectionWrapperBase : CollectionMemoryBlock
 	public unsafe uint EnumInstrument(uint dwIndex, ref INSTRUMENTINFO InstInfo)
 	{
 		InstInfo = new INSTRUMENTINFO();
-		return (uint)Module1.Checked(Module1.CollectionEnumInstrument(baseref(), dwIndex, InstInfo.baseref()), "CCollection::EnumInstrument");
+		return (uint)NativeMethods.Checked(NativeMethods.CollectionEnumInstrument(baseref(), dwIndex, InstInfo.baseref()), "CCollection::EnumInstrument");
 	}
 
 	public unsafe int GetInstrument(ref CInstrument Instrument, INSTRUMENTINFO InstInfo)
 	{
 		Instrument = new CInstrument();
-		return Module1.Checked(Module1.CollectionGetInstrument(baseref(), Instrument.baseref(), InstInfo.baseref()), "CCollection::GetInstrument");
+		return NativeMethods.Checked(NativeMethods.CollectionGetInstrument(baseref(), Instrument.baseref(), InstInfo.baseref()), "CCollection::GetInstrument");
 	}
 
 	public int GetInstrument(ref CInstrument Instrument, int nIndex)
@@ -194,7 +194,7 @@ public class CollectionWrapperBase : CollectionMemoryBlock
 		INSTRUMENTINFO info = null;
 		if (EnumInstrument((uint)nIndex, ref info) != 0)
 		{
-			Module1.Checked(Module1.E_INVALIDARG, "CCollection::GetInstrument");
+			NativeMethods.Checked(NativeMethods.E_INVALIDARG, "CCollection::GetInstrument");
 		}
 		return GetInstrument(ref Instrument, info);
 	}
@@ -204,13 +204,13 @@ public class DlsLoaderBase : DlsLoaderMemoryBlock
 {
 	public unsafe DlsLoaderBase()
 	{
-		@base = Module1.InitDlsLoader((directmidi.CDLSLoader*)Module1.@new(8u));
+		@base = NativeMethods.InitDlsLoader((directmidi.CDLSLoader*)NativeMethods.@new(8u));
 	}
 
 	public unsafe int Initialize()
 	{
 		checkbase();
-		return Module1.Checked(Module1.DlsLoaderInitialize(@base), "CDLSLoader::Initialize");
+		return NativeMethods.Checked(NativeMethods.DlsLoaderInitialize(@base), "CDLSLoader::Initialize");
 	}
 
 	/// <summary>
@@ -220,27 +220,27 @@ public class DlsLoaderBase : DlsLoaderMemoryBlock
 	{
 		checkbase();
 		Collection = new CCollection();
-		return Module1.Checked(Module1.DlsLoaderLoad(@base, lpFileName, Collection.baseref()), "CDLSLoader::LoadDLS");
+		return NativeMethods.Checked(NativeMethods.DlsLoaderLoad(@base, lpFileName, Collection.baseref()), "CDLSLoader::LoadDLS");
 	}
 
 	public unsafe int UnloadCollection(CCollection Collection)
 	{
 		checkbase();
-		return Module1.Checked(Module1.DlsLoaderUnload(@base, Collection.baseref()), "CDLSLoader::UnloadCollection");
+		return NativeMethods.Checked(NativeMethods.DlsLoaderUnload(@base, Collection.baseref()), "CDLSLoader::UnloadCollection");
 	}
 
 	public unsafe int LoadSegment(string lpstrFileName, out CSegment Segment, bool bIsMIDIFile)
 	{
 		checkbase();
 		Segment = new CSegment();
-		return Module1.Checked(Module1.CallNative(@base, "LoadSegment", lpstrFileName, (nint)Segment.baseref(), bIsMIDIFile), "CDLSLoader::LoadSegment");
+		return NativeMethods.Checked(NativeMethods.CallNative(@base, "LoadSegment", lpstrFileName, (nint)Segment.baseref(), bIsMIDIFile), "CDLSLoader::LoadSegment");
 	}
 
 	public unsafe int LoadSegmentFromResource(string strResource, string strResourceType, out CSegment Segment, bool bIsMIDIFile)
 	{
 		checkbase();
 		Segment = new CSegment();
-		return Module1.Checked(Module1.CallNative(@base, "LoadSegmentFromResource", strResource, strResourceType, (nint)Segment.baseref(), bIsMIDIFile), "CDLSLoader::LoadSegmentFromResource");
+		return NativeMethods.Checked(NativeMethods.CallNative(@base, "LoadSegmentFromResource", strResource, strResourceType, (nint)Segment.baseref(), bIsMIDIFile), "CDLSLoader::LoadSegmentFromResource");
 	}
 }
 
@@ -248,13 +248,13 @@ public class Buffer3DBase : Buffer3DMemoryBlock
 {
 	public unsafe Buffer3DBase()
 	{
-		@base = Module1.InitBuffer3D((directmidi.C3DBuffer*)Module1.@new(8u));
+		@base = NativeMethods.InitBuffer3D((directmidi.C3DBuffer*)NativeMethods.@new(8u));
 	}
 
 	private unsafe int Call(string method, params object[] args)
 	{
 		checkbase();
-		return Module1.Checked(Module1.CallNative(@base, method, args), "C3DBuffer::" + method);
+		return NativeMethods.Checked(NativeMethods.CallNative(@base, method, args), "C3DBuffer::" + method);
 	}
 
 	public int SetMode(uint dwMode, DS3D_APPLY dwApply) => Call("SetMode", dwMode, dwApply);
@@ -272,13 +272,13 @@ public class Listener3DBase : Listener3DMemoryBlock
 {
 	public unsafe Listener3DBase()
 	{
-		@base = Module1.InitListener3D((directmidi.C3DListener*)Module1.@new(8u));
+		@base = NativeMethods.InitListener3D((directmidi.C3DListener*)NativeMethods.@new(8u));
 	}
 
 	private unsafe int Call(string method, params object[] args)
 	{
 		checkbase();
-		return Module1.Checked(Module1.CallNative(@base, method, args), "C3DListener::" + method);
+		return NativeMethods.Checked(NativeMethods.CallNative(@base, method, args), "C3DListener::" + method);
 	}
 
 	public int SetAllListenerParameters([In] ref DS3DLISTENER pcListener, DS3D_APPLY dwApply) => Call("SetAllParameters", pcListener, dwApply);
@@ -293,14 +293,14 @@ public partial class C3DSegment
 {
 	public unsafe C3DSegment()
 	{
-		@base = (directmidi.C3DSegment*)Module1.@new(64u);
+		@base = (directmidi.C3DSegment*)NativeMethods.@new(64u);
 		segmentPtr = (directmidi.CSegment*)@base;
 	}
 
 	private unsafe int Call(string method, params object[] args)
 	{
 		checkbase();
-		return Module1.Checked(Module1.CallNative(@base, method, args), "C3DSegment::" + method);
+		return NativeMethods.Checked(NativeMethods.CallNative(@base, method, args), "C3DSegment::" + method);
 	}
 
 	public unsafe int Initialize(CAPathPerformance Performance, DMUS_APATH dwType, uint dwPChannelCount) => Call("Initialize", (nint)Performance.baseref(), dwType, dwPChannelCount);
@@ -325,7 +325,7 @@ public partial class CSegment
 {
 	public unsafe CSegment()
 	{
-		@base = (directmidi.CSegment*)Module1.@new(64u);
+		@base = (directmidi.CSegment*)NativeMethods.@new(64u);
 		segmentPtr = @base;
 	}
 }
@@ -334,7 +334,7 @@ public partial class CAudioPath
 {
 	public unsafe CAudioPath()
 	{
-		@base = Module1.InitAudioPath((directmidi.CAudioPath*)Module1.@new(8u));
+		@base = NativeMethods.InitAudioPath((directmidi.CAudioPath*)NativeMethods.@new(8u));
 		audioPathPtr = @base;
 	}
 }
@@ -344,7 +344,7 @@ public abstract partial class CPerformance
 	public unsafe int Stop(ISegment Segment, long i64StopTime, uint dwFlags)
 	{
 		checkbase();
-		return Module1.Checked(Module1.CallNative(performancePtr, "Stop", (nint)Segment.baseref(), i64StopTime, dwFlags), "CPerformance::Stop");
+		return NativeMethods.Checked(NativeMethods.CallNative(performancePtr, "Stop", (nint)Segment.baseref(), i64StopTime, dwFlags), "CPerformance::Stop");
 	}
 }
 
@@ -352,14 +352,14 @@ public partial class CAPathPerformance
 {
 	public unsafe CAPathPerformance()
 	{
-		@base = Module1.InitAudioPathPerformance((directmidi.CAPathPerformance*)Module1.@new(16u));
+		@base = NativeMethods.InitAudioPathPerformance((directmidi.CAPathPerformance*)NativeMethods.@new(16u));
 		performancePtr = (directmidi.CPerformance*)@base;
 	}
 
 	private unsafe int Call(string method, params object[] args)
 	{
 		checkbase();
-		return Module1.Checked(Module1.CallNative(@base, method, args), "CAPathPerformance::" + method);
+		return NativeMethods.Checked(NativeMethods.CallNative(@base, method, args), "CAPathPerformance::" + method);
 	}
 
 	public unsafe int Initialize(CDirectMusic DMusic, object ppDirectSound, IntPtr hWnd, DMUS_APATH dwDefaultPathType, uint dwPChannelCount, DMUS_AUDIOF dwFlags, DMUS_AUDIOPARAMS pAudioParams)
@@ -375,14 +375,14 @@ public partial class CPortPerformance
 {
 	public unsafe CPortPerformance()
 	{
-		@base = (directmidi.CPortPerformance*)Module1.InitPerformance((directmidi.CPerformance*)Module1.@new(16u));
+		@base = (directmidi.CPortPerformance*)NativeMethods.InitPerformance((directmidi.CPerformance*)NativeMethods.@new(16u));
 		performancePtr = (directmidi.CPerformance*)@base;
 	}
 
 	private unsafe int Call(string method, params object[] args)
 	{
 		checkbase();
-		return Module1.Checked(Module1.CallNative(@base, method, args), "CPortPerformance::" + method);
+		return NativeMethods.Checked(NativeMethods.CallNative(@base, method, args), "CPortPerformance::" + method);
 	}
 
 	public unsafe int Initialize(CDirectMusic DMusic, object pDirectSound, IntPtr hWnd) => Call("Initialize", (nint)DMusic.baseref(), pDirectSound, hWnd);
@@ -395,7 +395,7 @@ public partial class CDMusicException
 	{
 		try
 		{
-			return Module1.WideToString(Module1.DXGetErrorString9W(*(int*)((sbyte*)ex + 1536)));
+			return NativeMethods.WideToString(NativeMethods.DXGetErrorString9W(*(int*)((sbyte*)ex + 1536)));
 		}
 		catch (Exception)
 		{
@@ -407,7 +407,7 @@ public partial class CDMusicException
 	{
 		try
 		{
-			return Module1.WideToString(Module1.DXGetErrorDescription9W(*(int*)((sbyte*)ex + 1536)));
+			return NativeMethods.WideToString(NativeMethods.DXGetErrorDescription9W(*(int*)((sbyte*)ex + 1536)));
 		}
 		catch (Exception)
 		{
@@ -421,14 +421,14 @@ public partial class IReferenceClock
 	public unsafe HR_DMUS AdviseTime(long rtBaseTime, long rtStreamTime, IntPtr hEvent, ref uint pdwAdviseCookie)
 	{
 		checkbase();
-		pdwAdviseCookie = (uint)Interlocked.Increment(ref Module1.AdviseCookie);
-		return (HR_DMUS)Module1.CallNative(@base, "AdviseTime", rtBaseTime, rtStreamTime, hEvent, pdwAdviseCookie);
+		pdwAdviseCookie = (uint)Interlocked.Increment(ref NativeMethods.AdviseCookie);
+		return (HR_DMUS)NativeMethods.CallNative(@base, "AdviseTime", rtBaseTime, rtStreamTime, hEvent, pdwAdviseCookie);
 	}
 
 	public unsafe HR_DMUS AdvisePeriodic(long rtStartTime, long rtPeriodTime, IntPtr hSemaphore, ref uint pdwAdviseCookie)
 	{
 		checkbase();
-		pdwAdviseCookie = (uint)Interlocked.Increment(ref Module1.AdviseCookie);
-		return (HR_DMUS)Module1.CallNative(@base, "AdvisePeriodic", rtStartTime, rtPeriodTime, hSemaphore, pdwAdviseCookie);
+		pdwAdviseCookie = (uint)Interlocked.Increment(ref NativeMethods.AdviseCookie);
+		return (HR_DMUS)NativeMethods.CallNative(@base, "AdvisePeriodic", rtStartTime, rtPeriodTime, hSemaphore, pdwAdviseCookie);
 	}
 }

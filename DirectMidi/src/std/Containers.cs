@@ -6,7 +6,7 @@ namespace std;
 
 /// <summary>
 /// The native STL types of the mixed assembly: opaque blocks whose sizes cover the offsets the
-/// native helpers in Module1 read (32-bit layout).
+/// native helpers in NativeMethods read (32-bit layout).
 /// </summary>
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 28)]
 public struct NarrowString {}

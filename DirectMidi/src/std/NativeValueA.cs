@@ -16,6 +16,6 @@ internal struct NativeValueA
 	[SpecialName]
 	public static unsafe void CopyFrom(NativeValueA* target, NativeValueA* source)
 	{
-		Module1.IterCopy(target, source);
+		NativeMethods.IterCopy(target, source);
 	}
 }

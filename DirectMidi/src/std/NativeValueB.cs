@@ -16,7 +16,7 @@ internal struct NativeValueB
 	[SpecialName]
 	public static unsafe void CopyFrom(NativeValueB* target, NativeValueB* source)
 	{
-		Module1.IterMove(target, source);
+		NativeMethods.IterMove(target, source);
 	}
 }
 
@@ -28,6 +28,6 @@ internal struct NativeValueC
 	[SpecialName]
 	public static unsafe void CopyFrom(NativeValueC* target, NativeValueC* source)
 	{
-		Module1.IterAssign(target, source);
+		NativeMethods.IterAssign(target, source);
 	}
 }

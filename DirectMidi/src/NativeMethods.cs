@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Reflection;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	/// <summary>
 	/// FixedAddressValueType gives each of these statics one fixed address for the process rather

@@ -2,10 +2,10 @@ using System;
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// The native helpers that the wrapper calls beside those in Module1.cs: string and memory
+/// The native helpers that the wrapper calls beside those in NativeMethods.cs: string and memory
 /// helpers, COM pointers, list iterators, CRT start-up and the native destructors.
 /// </summary>
-internal partial class Module1
+internal partial class NativeMethods
 {
 	/// <summary>
 	/// Copies a string into a wide buffer of cb bytes, cut to fit and always terminated.
@@ -33,7 +33,7 @@ internal enum __enative_startup_state
 	__initialized
 }
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	internal const int E_INVALIDARG = -2147024809;
 
@@ -509,7 +509,7 @@ internal partial class Module1
 	}
 }
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	// The native destructors: each releases what its object holds.
 	internal unsafe static void DestructDirectMusic(directmidi.CDirectMusic* h)
