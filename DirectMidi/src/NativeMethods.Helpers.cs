@@ -36,6 +36,7 @@ internal enum __enative_startup_state
 internal partial class NativeMethods
 {
 	internal const int E_INVALIDARG = -2147024809;
+	internal const int E_FAIL = -2147467259;
 
 	internal static readonly _GUID IID_IDirectSoundFXGargle = ToNativeGuid("d616f352-d622-11ce-aac5-0020af0b99a3");
 	internal static readonly _GUID IID_IDirectSoundFXChorus = ToNativeGuid("880842e3-145f-43e6-a934-a71806e50547");
@@ -395,7 +396,7 @@ internal partial class NativeMethods
 			path = System.IO.Path.Combine(WideToString(media), name);
 		}
 		StringToWide(strDestPath, (uint)cchDest * 2u, System.IO.File.Exists(path) ? path : name);
-		return System.IO.File.Exists(path) ? 0 : -2147467259;
+		return System.IO.File.Exists(path) ? 0 : E_FAIL;
 	}
 
 	internal unsafe static int DXUtil_GetDXSDKMediaPathCch(char* strDest, int cchDest)
@@ -404,7 +405,7 @@ internal partial class NativeMethods
 		if (path == null)
 		{
 			*strDest = '\0';
-			return -2147467259;
+			return E_FAIL;
 		}
 		StringToWide(strDest, (uint)cchDest * 2u, path + "\\Media\\");
 		return 0;

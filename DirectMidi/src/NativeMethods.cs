@@ -3489,7 +3489,7 @@ internal partial class NativeMethods
 			if (RegSetValueExW(hKey, strRegName, 0u, 1u, (byte*)strValue, num) != 
 				0)
 			{
-				h = -2147467259;
+				h = E_FAIL;
 			}
 			else
 			{
@@ -3519,7 +3519,7 @@ internal partial class NativeMethods
 				(cchDestChar - 1) * 2) = 0;
 			if (num == 0)
 			{
-				h = -2147467259;
+				h = E_FAIL;
 			}
 			else
 			{
@@ -3545,7 +3545,7 @@ internal partial class NativeMethods
 				(cchDestChar - 1)) = 0;
 			if (num == 0)
 			{
-				h = -2147467259;
+				h = E_FAIL;
 			}
 			else
 			{

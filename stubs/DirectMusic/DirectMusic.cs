@@ -13,7 +13,6 @@ internal partial class NativeMethods
 {
 	private const int S_OK = 0;
 	private const int S_FALSE = 1;
-	private const int E_FAIL = -2147467259;
 	private const string SynthName = "DirectMusic stand-in software synthesizer";
 
 	private class PortState
