@@ -4277,41 +4277,41 @@ internal partial class NativeMethods
 				{
 					// Both pointers are kept encoded at rest. They are decoded here and re-encoded
 					// only after the new entry is in place.
-					var ptr2 = (delegate*<void>*)_decode_pointer(*__ponexitbegin_e);
-					var ptr = (delegate*<void>*)_decode_pointer(*__ponexitend_e);
+					var begin = (delegate*<void>*)_decode_pointer(*__ponexitbegin_e);
+					var end = (delegate*<void>*)_decode_pointer(*__ponexitend_e);
 					// Grows only when the list is full, meaning the entry count has reached the
 					// capacity. The entry count is end minus begin divided by the 4-byte slot
 					// size. With capacity 32 and 32 entries, 31 < 32 triggers growth; with 31
 					// entries it does not.
 					if ((uint)(*(int*)__pexit_list_size - 1) 
 						< 
-						(nuint)((nint)ptr - (nint)ptr2) / unchecked((nuint)(nint)4))
+						(nuint)((nint)end - (nint)begin) / unchecked((nuint)(nint)4))
 					{
 						try
 						{
-							uint num;
+							uint extra;
 							// The extra bytes are the current size in bytes, capped at 2048, so
 							// the list doubles until growth reaches 512 slots at a time. Capacity
 							// 32 grows from 128 to 256 bytes and becomes 64. Capacity 1024 grows
 							// from 4096 to 6144 bytes and becomes 1536.
 							if ((uint)(*(int*)__pexit_list_size * 4) < 2048u)
 							{
-								num = (uint)(*(int*)__pexit_list_size * 4);
+								extra = (uint)(*(int*)__pexit_list_size * 4);
 							}
 							else
 							{
-								num = 2048u;
+								extra = 2048u;
 							}
-							var num3 = 
-								new IntPtr(*(int*)__pexit_list_size * 4 + (int)num);
-							var intPtr = new IntPtr(ptr2);
-							var intPtr2 = Marshal.ReAllocHGlobal(intPtr, num3);
+							var newSize = 
+								new IntPtr(*(int*)__pexit_list_size * 4 + (int)extra);
+							var oldBlock = new IntPtr(begin);
+							var newBlock = Marshal.ReAllocHGlobal(oldBlock, newSize);
 							// ReAllocHGlobal may move the block. The end pointer is therefore
 							// rebased by its byte offset from the old begin before begin is
 							// replaced.
-							ptr = (delegate*<void>*)((nint)intPtr2.ToPointer() + 
-								(nint)ptr - (nint)ptr2);
-							ptr2 = (delegate*<void>*)intPtr2.ToPointer();
+							end = (delegate*<void>*)((nint)newBlock.ToPointer() + 
+								(nint)end - (nint)begin);
+							begin = (delegate*<void>*)newBlock.ToPointer();
 							uint grow;
 							if (512u < (uint)(*(int*)__pexit_list_size))
 							{
@@ -4328,22 +4328,22 @@ internal partial class NativeMethods
 							// If the doubling reallocation fails, a much smaller one adding two
 							// slots is tried. A failure here reaches the outer handler, and
 							// nothing is added.
-							var num4 = 
+							var newSize = 
 								new IntPtr(*(int*)__pexit_list_size * 4 + 8);
-							var intPtr3 = new IntPtr(ptr2);
-							var intPtr4 = Marshal.ReAllocHGlobal(intPtr3, num4);
-							ptr = (delegate*<void>*)((nint)intPtr4.ToPointer() + 
-								(nint)ptr - (nint)ptr2);
-							ptr2 = (delegate*<void>*)intPtr4.ToPointer();
+							var oldBlock = new IntPtr(begin);
+							var newBlock = Marshal.ReAllocHGlobal(oldBlock, newSize);
+							end = (delegate*<void>*)((nint)newBlock.ToPointer() + 
+								(nint)end - (nint)begin);
+							begin = (delegate*<void>*)newBlock.ToPointer();
 							*(int*)__pexit_list_size = *(int*)__pexit_list_size + 2;
 						}
 					}
-					*ptr = func;
+					*end = func;
 					// Slots are 4 bytes wide, one 32-bit function pointer each.
-					ptr = (delegate*<void>*)((nint)ptr + 4);
+					end = (delegate*<void>*)((nint)end + 4);
 					added = func;
-					*__ponexitbegin_e = (delegate*<void>*)_encode_pointer(ptr2);
-					*__ponexitend_e = (delegate*<void>*)_encode_pointer(ptr);
+					*__ponexitbegin_e = (delegate*<void>*)_encode_pointer(begin);
+					*__ponexitend_e = (delegate*<void>*)_encode_pointer(end);
 				}
 				catch (OutOfMemoryException)
 				{
