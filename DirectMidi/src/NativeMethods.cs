@@ -3485,8 +3485,8 @@ internal partial class NativeMethods
 		}
 		else
 		{
-			var num = (wcslen(strValue) + 1u) * 2u;
-			if (RegSetValueExW(hKey, strRegName, 0u, 1u, (byte*)strValue, num) != 
+			var size = (wcslen(strValue) + 1u) * 2u;
+			if (RegSetValueExW(hKey, strRegName, 0u, 1u, (byte*)strValue, size) != 
 				0)
 			{
 				h = E_FAIL;
@@ -3982,9 +3982,9 @@ internal partial class NativeMethods
 		{
 			// The decrement result is captured before the callbacks run. Only the caller that
 			// brought PendingCallbacks to zero finishes process exit.
-			bool flag = Interlocked.Decrement(ref PendingCallbacks) == 0;
+			bool lastPending = Interlocked.Decrement(ref PendingCallbacks) == 0;
 			RunAppExitCallback();
-			if (flag)
+			if (lastPending)
 			{
 				FinishProcessExit();
 			}
@@ -4003,9 +4003,9 @@ internal partial class NativeMethods
 	{
 		try
 		{
-			bool flag = Interlocked.Decrement(ref PendingCallbacks) == 0;
+			bool lastPending = Interlocked.Decrement(ref PendingCallbacks) == 0;
 			RunAppExitCallback();
-			if (flag)
+			if (lastPending)
 			{
 				FinishProcessExit();
 			}
@@ -4260,7 +4260,6 @@ internal partial class NativeMethods
 	internal unsafe static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, 
 		delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
 	{
-		var flag = true;
 		int result;
 		delegate*<void> added = null;
 		if (func == null)
@@ -4271,7 +4270,7 @@ internal partial class NativeMethods
 		{
 			// Nothing is added unless the lock object exists. Without it the call falls through to
 			// the result check and reports -1.
-			if (TryEnterLock() == flag)
+			if (TryEnterLock())
 			{
 				try
 				{
@@ -4370,14 +4369,13 @@ internal partial class NativeMethods
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		var flag = true;
 		Debug.Assert(AppDomain.CurrentDomain.IsDefaultAppDomain(), "This function must be called in the default domain");
 		var result = 0;
-		if (InitLockAndAcquire() == flag)
+		if (InitLockAndAcquire())
 		{
-			var intPtr = Marshal.AllocHGlobal(128);
+			var block = Marshal.AllocHGlobal(128);
 			// The begin pointer is stored encoded, matching what _atexit_helper decodes.
-			AtExitBeginPointer = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
+			AtExitBeginPointer = (delegate*<void>*)_encode_pointer(block.ToPointer());
 			AtExitEndPointer = AtExitBeginPointer;
 			AtExitListSize = 32u;
 			result = 1;
@@ -4392,11 +4390,10 @@ internal partial class NativeMethods
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		var flag = true;
-		if (InitLockAndAcquire() == flag)
+		if (InitLockAndAcquire())
 		{
-			var intPtr = Marshal.AllocHGlobal(128);
-			__onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(intPtr.ToPointer());
+			var block = Marshal.AllocHGlobal(128);
+			__onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(block.ToPointer());
 			__onexitend_app_domain = __onexitbegin_app_domain;
 			__exit_list_size_app_domain = 32u;
 		}
